@@ -17,6 +17,7 @@ public class DragonController : MonoBehaviour
     public event UnityAction OnWaveSpawned;
 
     public event UnityAction OnDragonFlyEnd;
+    private bool _flyEnded;
 
     [Header("Movement Settings")]
     [SerializeField] private float moveForce = 15f;
@@ -129,15 +130,15 @@ public class DragonController : MonoBehaviour
         // Time.deltaTime read inside FixedUpdate returns the fixed step, so this counts simulated
         // seconds.
         _currentFlyDuration += Time.deltaTime;
-        if (_currentFlyDuration >= flyDuration)
+        if (_currentFlyDuration >= flyDuration && !_flyEnded)
         {
+            _flyEnded = true;
             if (_spawnWavesCoroutine != null)
                 StopCoroutine(_spawnWavesCoroutine);
             // Invincibility stays on after the flight ends, so no hits register.
             isInvincible = true;
             Debug.Log("End game. Dragon has flown for the specified duration.");
-            // Fires on every physics step once the duration is reached, because nothing stops this
-            // check.
+            // Fires once, on the physics step that reaches the duration.
             OnDragonFlyEnd?.Invoke();
             return;
         }

@@ -19,8 +19,7 @@ using UnityEngine;
 public class FindFlags : MainGameScript
 {
   /// <summary>
-  /// The game ends after toAsk + 1 correct answers, because asked is compared with &gt; after
-  /// incrementing.
+  /// The game ends after toAsk correct answers.
   /// </summary>
   public int toAsk = 7;
 
@@ -224,7 +223,7 @@ public class FindFlags : MainGameScript
     }
     Destroy(goodFlag);
     asked++;
-    if (asked > toAsk)
+    if (asked >= toAsk)
     {
       Debug.Log("END GAME GOOD");
       die(1);

@@ -565,9 +565,9 @@ public class FruitCrushLevel : AbstractJarFruitLevel
 			.OnUpdate(()=> { jam.precentage = currPercentage; })
 			.SetEase(Ease.Linear)
 			.OnComplete(() => {
-				// Only the tween that reaches 100 marks the jar full. Fruits already in flight at
-				// that moment still call this, which can raise OnJarFilled again.
-				if (jam.precentage >= 100.0f) {
+				// Only the first tween that reaches 100 marks the jar full, so OnJarFilled is
+				// raised once a jar even when fruits already in flight land after it.
+				if (jam.precentage >= 100.0f && !isBottleFull[fruitIndex]) {
 					isBottleFull[fruitIndex] = true;
 					bottleGoodEffects[fruitIndex].SetActive(true);
 					bottleOkSigns[fruitIndex].SetActive(true);

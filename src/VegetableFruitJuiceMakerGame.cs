@@ -162,6 +162,7 @@ public class VegetableFruitJuiceMakerGame : MainGameScript {
     }
 
     private void ProcessJuice(TargetColor targetColor) {
+        glassController.ProcessGlass((int)targetColor);
     }
 
     private void TubeClick(bool goodClick) {
@@ -195,5 +196,9 @@ public class VegetableFruitJuiceMakerGame : MainGameScript {
 
     private void HandleTargetClicked(ClickableJuiceTarget targetColor) {
         if (!_canClick) return;
+        _clickedTarget = targetColor;
+        foreach (ClickableTube tube in juiceTubes) {
+            tube.UpdateClickedTarget(targetColor);
+        }
     }
 }

@@ -1,0 +1,137 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using EduUtils.Visual;
+using UnityEngine;
+using UnityStandIn;
+
+namespace Play
+{
+    /// <summary>
+    /// Builds one game's scene through its scene builder, then plays it from typed commands:
+    /// wait, look, click, clickat, mouse, key. Every log line and played sound is printed with the
+    /// game time.
+    /// </summary>
+    public class Player
+    {
+        public readonly List<string> Output = new List<string>();
+        private readonly Action<string> _echo;
+
+        public static IEnumerable<string> Games =>
+            SceneTypes().Select(t => t.Name.Substring(0, t.Name.Length - "Scene".Length)).OrderBy(n => n);
+
+        public Player(string game, int seed = 0, Action<string> echo = null)
+        {
+            _echo = echo;
+            Type scene = SceneTypes().FirstOrDefault(t => t.Name == game + "Scene");
+            if (scene == null) throw new ArgumentException("unknown game: " + game);
+            Engine.Reset(seed);
+            Engine.Log += line => Print(line);
+            Engine.SoundPlayed += clip => Print("sound " + clip.name);
+            Engine.BeginLoad();
+            scene.GetMethod("Build").Invoke(null, null);
+            Engine.EndLoad();
+            Engine.Step();
+        }
+
+        private static IEnumerable<Type> SceneTypes() =>
+            typeof(Player).Assembly.GetTypes().Where(t => t.Namespace == "Play.Scenes" && t.Name.EndsWith("Scene")
+                                                          && t.GetMethod("Build", BindingFlags.Public | BindingFlags.Static) != null);
+
+        private void Print(string line)
+        {
+            line = "[" + Time.time.ToString("0.00", CultureInfo.InvariantCulture) + "] " + line;
+            Output.Add(line);
+            _echo?.Invoke(line);
+        }
+
+        public bool Saw(string text) => Output.Any(l => l.Contains(text));
+
+        /// <summary>Runs one command line; errors are reported, not thrown.</summary>
+        public void Run(string line)
+        {
+            string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) return;
+            try
+            {
+                switch (words[0])
+                {
+                    case "wait": Engine.Run(Number(words[1])); break;
+                    case "look": Look(); break;
+                    case "click": ClickObject(string.Join(" ", words.Skip(1))); break;
+                    case "clickat": Click(new Vector3(Number(words[1]), Number(words[2]), 0)); break;
+                    case "mouse": Engine.SetMouseWorld(new Vector3(Number(words[1]), Number(words[2]), 0)); Engine.Step(); break;
+                    case "key": Key(words); break;
+                    default: Print("unknown command: " + words[0]); break;
+                }
+            }
+            catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
+            {
+                Print("bad command: " + line.Trim());
+            }
+        }
+
+        private static float Number(string word) => float.Parse(word, CultureInfo.InvariantCulture);
+
+        private void Key(string[] words)
+        {
+            KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1], true);
+            Engine.SetKey(key, true);
+            if (words.Length > 2) Engine.Run(Number(words[2]));
+            else Engine.Step();
+            Engine.SetKey(key, false);
+            Engine.Step();
+        }
+
+        /// <summary>The first active object whose name, or the end of whose path, matches.</summary>
+        public static GameObject Find(string name) =>
+            Engine.SceneObjects.FirstOrDefault(o => o.activeInHierarchy && (o.name == name || ("/" + Path(o)).EndsWith("/" + name)));
+
+        public void ClickObject(string name)
+        {
+            GameObject target = Find(name);
+            if (target == null)
+            {
+                Print("no active object named " + name);
+                return;
+            }
+            Collider2D collider = target.GetComponent<Collider2D>();
+            Click(collider != null && collider.enabled ? collider.bounds.center : target.transform.position);
+        }
+
+        public void Click(Vector3 world)
+        {
+            Engine.SetMouseWorld(world);
+            Engine.Step();
+            Engine.SetMouseButton(0, true);
+            Engine.Step();
+            Engine.SetMouseButton(0, false);
+            Engine.Step();
+        }
+
+        public static string Path(GameObject o) =>
+            o.transform.parent == null ? o.name : Path(o.transform.parent.gameObject) + "/" + o.name;
+
+        private void Look()
+        {
+            Camera camera = Camera.main;
+            float height = camera.orthographicSize, width = height * camera.aspect;
+            Vector3 center = camera.transform.position;
+            foreach (GameObject o in Engine.SceneObjects.Where(o => o.activeInHierarchy))
+            {
+                Vector3 p = o.transform.position;
+                if (Mathf.Abs(p.x - center.x) > width + 1 || Mathf.Abs(p.y - center.y) > height + 1) continue;
+                SpriteRenderer renderer = o.GetComponent<SpriteRenderer>();
+                if (renderer == null && o.GetComponent<Collider2D>() == null) continue;
+                string text = Path(o) + " at " + p.x.ToString("0.##", CultureInfo.InvariantCulture) + ","
+                              + p.y.ToString("0.##", CultureInfo.InvariantCulture);
+                ObjectSequence sequence = o.GetComponent<ObjectSequence>();
+                if (sequence != null && sequence.CurrentChild != null) text += " showing " + sequence.CurrentChild.name;
+                if (renderer != null && renderer.color != Color.white) text += " colour " + renderer.color;
+                Print(text);
+            }
+        }
+    }
+}

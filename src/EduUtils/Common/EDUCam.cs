@@ -1,0 +1,35 @@
+using UnityEngine;
+
+namespace EduUtils.Common
+{
+    /// <summary>
+    /// Sits on the scene's camera object and makes that camera reachable from anywhere through
+    /// <c>EDUCam.Instance.attachedCamera</c>.
+    /// </summary>
+    public class EDUCam : MonoBehaviour
+    {
+        public static EDUCam Instance { get; private set; }
+
+        private Camera _attachedCamera;
+
+        /// <summary>The Camera component on the same object.</summary>
+        public Camera attachedCamera
+        {
+            get
+            {
+                if (_attachedCamera == null)
+                {
+                    _attachedCamera = GetComponent<Camera>();
+                }
+
+                return _attachedCamera;
+            }
+        }
+
+        private void Awake()
+        {
+            Instance = this;
+            _attachedCamera = GetComponent<Camera>();
+        }
+    }
+}

@@ -1,0 +1,52 @@
+// Stand-in for Unity's ParticleSystem and Animator (state only, nothing is shown),
+// written for this project; not Unity's code.
+using UnityStandIn;
+
+namespace UnityEngine
+{
+    /// <summary>Plays for its duration (default 1 s), from Play or, with play on awake, whenever its object becomes active.</summary>
+    public class ParticleSystem : Component
+    {
+        [SerializeField] float m_Duration = 1f;
+        [SerializeField] bool m_Loop;
+        [SerializeField] bool m_PlayOnAwake = true;
+
+        bool playing;
+        double playEnd;
+
+        public struct MainModule
+        {
+            readonly ParticleSystem system;
+            internal MainModule(ParticleSystem system) { this.system = system; }
+
+            public float duration { get => system.m_Duration; set => system.m_Duration = value; }
+            public bool loop { get => system.m_Loop; set => system.m_Loop = value; }
+            public bool playOnAwake { get => system.m_PlayOnAwake; set => system.m_PlayOnAwake = value; }
+        }
+
+        public MainModule main => new MainModule(this);
+
+        public bool isPlaying => playing && gameObject.activeInHierarchy && (m_Loop || Engine.time < playEnd - 1e-6);
+
+        public void Play()
+        {
+            playing = true;
+            playEnd = Engine.time + m_Duration;
+        }
+
+        public void Stop() { playing = false; }
+
+        internal override void Activated()
+        {
+            if (m_PlayOnAwake) Play();
+        }
+    }
+
+    public class Animator : Behaviour
+    {
+        /// <summary>The state last asked for with Play.</summary>
+        internal string state;
+
+        public void Play(string stateName) { state = stateName; }
+    }
+}
