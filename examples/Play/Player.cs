@@ -18,6 +18,13 @@ namespace Play
     {
         public readonly List<string> Output = new List<string>();
         private readonly Action<string> _echo;
+        private static Player _current;
+
+        static Player()
+        {
+            Engine.Log += line => _current?.Print(line);
+            Engine.SoundPlayed += clip => _current?.Print("sound " + clip.name);
+        }
 
         public static IEnumerable<string> Games =>
             SceneTypes().Select(t => t.Name.Substring(0, t.Name.Length - "Scene".Length)).OrderBy(n => n);
@@ -28,8 +35,7 @@ namespace Play
             Type scene = SceneTypes().FirstOrDefault(t => t.Name == game + "Scene");
             if (scene == null) throw new ArgumentException("unknown game: " + game);
             Engine.Reset(seed);
-            Engine.Log += line => Print(line);
-            Engine.SoundPlayed += clip => Print("sound " + clip.name);
+            _current = this;
             Engine.BeginLoad();
             scene.GetMethod("Build").Invoke(null, null);
             Engine.EndLoad();
