@@ -11,8 +11,8 @@ namespace Play
 {
     /// <summary>
     /// Builds one game's scene through its scene builder, then plays it from typed commands:
-    /// wait, look, click, clickat, mouse, key. Every log line and played sound is printed with the
-    /// game time.
+    /// wait, look, click, clickat, mouse, key, and setkey, getkey, haskey for the key storage.
+    /// Every log line and played sound is printed with the game time.
     /// </summary>
     public class Player
     {
@@ -66,18 +66,23 @@ namespace Play
                 {
                     case "wait": Engine.Run(Number(words[1])); break;
                     case "look": Look(); break;
-                    case "click": ClickObject(string.Join(" ", words.Skip(1))); break;
+                    case "click": ClickObject(Rest(words, 1)); break;
                     case "clickat": Click(new Vector3(Number(words[1]), Number(words[2]), 0)); break;
                     case "mouse": Engine.SetMouseWorld(new Vector3(Number(words[1]), Number(words[2]), 0)); Engine.Step(); break;
                     case "key": Key(words); break;
+                    case "setkey": AndroidSecondaryStorage.SetKey(words[1], Rest(words, 2)); Print("set " + words[1]); break;
+                    case "getkey": Print(words[1] + " = " + AndroidSecondaryStorage.GetKey(words[1], Rest(words, 2))); break;
+                    case "haskey": Print(words[1] + (AndroidSecondaryStorage.Exists(words[1]) ? " is set" : " is not set")); break;
                     default: Print("unknown command: " + words[0]); break;
                 }
             }
             catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
             {
-                Print("bad command: " + line.Trim());
+                Print("bad command: " + line.Trim() + " (" + e.Message + ")");
             }
         }
+
+        private static string Rest(string[] words, int from) => string.Join(" ", words.Skip(from));
 
         private static float Number(string word) => float.Parse(word, CultureInfo.InvariantCulture);
 

@@ -8,22 +8,19 @@ namespace UnityEngine
     {
         AudioClip() { }
 
-        public int samples { get; private set; }
-        public int channels { get; private set; }
-        public int frequency { get; private set; }
+        float seconds;
 
         /// <summary>Seconds: samples / frequency.</summary>
-        public float length => frequency > 0 ? (float)samples / frequency : 0f;
+        public float length => seconds;
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-            new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+            new AudioClip { name = name, seconds = frequency > 0 ? (float)lengthSamples / frequency : 0f };
     }
 
     public class AudioSource : Behaviour
     {
         [SerializeField] AudioClip m_Clip;
         [SerializeField] float m_Volume = 1f;
-        [SerializeField] float m_Pitch = 1f;
         [SerializeField] bool m_Loop;
 
         bool playing;
@@ -32,10 +29,9 @@ namespace UnityEngine
 
         public AudioClip clip { get => m_Clip; set => m_Clip = value; }
         public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
-        public float pitch { get => m_Pitch; set => m_Pitch = value; }
         public bool loop { get => m_Loop; set => m_Loop = value; }
 
-        /// <summary>True from Play until the clip's length (over pitch) has passed, or until Stop; loops play on.</summary>
+        /// <summary>True from Play until the clip's length has passed, or until Stop; loops play on.</summary>
         public bool isPlaying
         {
             get
@@ -45,8 +41,6 @@ namespace UnityEngine
                 return main || Engine.time < oneShotEnd - 1e-6;
             }
         }
-
-        double Length(AudioClip c) => c.length / (m_Pitch == 0 ? 1f : Mathf.Abs(m_Pitch));
 
         bool CanPlay()
         {
@@ -59,7 +53,7 @@ namespace UnityEngine
         {
             if (m_Clip == null || !CanPlay()) return;
             playing = true;
-            playEnd = Engine.time + Length(m_Clip);
+            playEnd = Engine.time + m_Clip.length;
             Engine.RaiseSoundPlayed(m_Clip);
         }
 
@@ -68,7 +62,7 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip clip, float volumeScale)
         {
             if (clip == null || !CanPlay()) return;
-            oneShotEnd = System.Math.Max(oneShotEnd, Engine.time + Length(clip));
+            oneShotEnd = System.Math.Max(oneShotEnd, Engine.time + clip.length);
             Engine.RaiseSoundPlayed(clip);
         }
 

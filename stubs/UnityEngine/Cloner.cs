@@ -83,7 +83,6 @@ namespace UnityStandIn
             map[src.transform] = dst.transform;
             dst.activeSelfValue = src.activeSelfValue;
             dst.tag = src.tag;
-            dst.layer = src.layer;
             dst.transform.localPosition = src.transform.localPosition;
             dst.transform.localRotation = src.transform.localRotation;
             dst.transform.localScale = src.transform.localScale;
@@ -164,11 +163,17 @@ namespace UnityStandIn
                     foreach (object e in (IList)value) list.Add(CopyValue(e, et, map, depth));
                 return list;
             }
-            object result = Activator.CreateInstance(type, true);
+            object result = New(type);
             if (value != null) CopyFields(value, result, map, depth);
             else FillEmpty(result, depth);
             return result;
         }
+
+        /// <summary>A new instance; without a parameterless constructor the fields stay zero, as Unity's serializer leaves them.</summary>
+        static object New(Type type) =>
+            type.IsValueType || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(type, true)
+                : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
 
         /// <summary>Null serialized arrays, lists and [Serializable] class fields get an empty value.</summary>
         internal static void FillEmptySerialized(object target) => FillEmpty(target, 0);
@@ -187,7 +192,7 @@ namespace UnityStandIn
                     else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(t));
                     else if (!t.IsValueType)
                     {
-                        object inst = Activator.CreateInstance(t, true);
+                        object inst = New(t);
                         FillEmpty(inst, depth + 1);
                         f.SetValue(target, inst);
                     }

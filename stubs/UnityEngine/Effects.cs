@@ -4,12 +4,10 @@ using UnityStandIn;
 
 namespace UnityEngine
 {
-    /// <summary>Plays for its duration (default 1 s), from Play or, with play on awake, whenever its object becomes active.</summary>
+    /// <summary>Plays for its duration (default 1 s), from Play or whenever its object becomes active (play on awake).</summary>
     public class ParticleSystem : Component
     {
         [SerializeField] float m_Duration = 1f;
-        [SerializeField] bool m_Loop;
-        [SerializeField] bool m_PlayOnAwake = true;
 
         bool playing;
         double playEnd;
@@ -20,13 +18,11 @@ namespace UnityEngine
             internal MainModule(ParticleSystem system) { this.system = system; }
 
             public float duration { get => system.m_Duration; set => system.m_Duration = value; }
-            public bool loop { get => system.m_Loop; set => system.m_Loop = value; }
-            public bool playOnAwake { get => system.m_PlayOnAwake; set => system.m_PlayOnAwake = value; }
         }
 
         public MainModule main => new MainModule(this);
 
-        public bool isPlaying => playing && gameObject.activeInHierarchy && (m_Loop || Engine.time < playEnd - 1e-6);
+        public bool isPlaying => playing && gameObject.activeInHierarchy && Engine.time < playEnd - 1e-6;
 
         public void Play()
         {
@@ -38,7 +34,7 @@ namespace UnityEngine
 
         internal override void Activated()
         {
-            if (m_PlayOnAwake) Play();
+            Play();
         }
     }
 

@@ -47,8 +47,11 @@ namespace UnityStandIn
 
         public static void Reset(int seed = 0)
         {
-            foreach (GameObject go in objects) go.destroyed = true;
-            foreach (Component c in components) c.destroyed = true;
+            foreach (GameObject go in objects)
+            {
+                go.destroyed = true;
+                foreach (Component c in go.components) c.destroyed = true;
+            }
             objects.Clear();
             components.Clear();
             pendingDestroy.Clear();
@@ -72,9 +75,9 @@ namespace UnityStandIn
             loading = false;
             List<Component> all = All<Component>();
             foreach (Component c in all)
-                if (c is MonoBehaviour mb && mb.gameObject.activeInHierarchy && !mb.gameObject.IsAsset) Activate(mb);
-            foreach (Component c in all)
                 if (!(c is MonoBehaviour) && !c.destroyed && c.gameObject.activeInHierarchy && !c.gameObject.IsAsset) c.Activated();
+            foreach (Component c in all)
+                if (c is MonoBehaviour mb && mb.gameObject.activeInHierarchy && !mb.gameObject.IsAsset) Activate(mb);
         }
 
         public static void MarkPrefab(GameObject go) { go.prefabMark = true; }
@@ -190,23 +193,6 @@ namespace UnityStandIn
 
         internal static List<MonoBehaviour> Behaviours() => All<MonoBehaviour>();
 
-        internal static IEnumerable<Object> FindSceneObjects(Type type, bool includeInactive)
-        {
-            if (type == typeof(GameObject))
-            {
-                foreach (GameObject go in SceneObjects)
-                    if (includeInactive || go.activeInHierarchy) yield return go;
-                yield break;
-            }
-            foreach (Component c in components.ToArray())
-            {
-                if (c.destroyed || !type.IsInstanceOfType(c) || c.gameObject.IsAsset) continue;
-                if (!includeInactive && !c.gameObject.activeInHierarchy) continue;
-                if (!includeInactive && c is Behaviour b && !b.enabled) continue;
-                yield return c;
-            }
-        }
-
         internal static Component CreateComponent(GameObject go, Type type, bool addRequired = true)
         {
             if (type == typeof(Transform)) return go.transform;
@@ -304,16 +290,16 @@ namespace UnityStandIn
             WakeSubtree(root);
         }
 
-        /// <summary>Awake/OnEnable for the scripts of the active part of the tree, then the other components.</summary>
+        /// <summary>The engine's own components of the active part of the tree, then Awake/OnEnable of the scripts.</summary>
         static void WakeSubtree(GameObject root)
         {
             List<GameObject> gos = new List<GameObject>();
             Subtree(root, true, gos);
-            foreach (MonoBehaviour mb in BehavioursIn(gos))
-                if (mb.gameObject.activeInHierarchy) Activate(mb);
             foreach (GameObject g in gos)
                 foreach (Component c in g.components.ToArray())
-                    if (!(c is MonoBehaviour) && !c.destroyed && g.activeInHierarchy) c.Activated();
+                    if (!(c is MonoBehaviour) && !c.destroyed) c.Activated();
+            foreach (MonoBehaviour mb in BehavioursIn(gos))
+                if (mb.gameObject.activeInHierarchy) Activate(mb);
         }
 
         static void SendToAll(string message)

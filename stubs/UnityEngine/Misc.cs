@@ -19,11 +19,8 @@ namespace UnityEngine
         static string Text(object message) => message == null ? "Null" : message.ToString();
 
         public static void Log(object message) => Engine.Write(Text(message));
-        public static void Log(object message, Object context) => Engine.Write(Text(message));
         public static void LogWarning(object message) => Engine.Write("Warning: " + Text(message));
-        public static void LogWarning(object message, Object context) => Engine.Write("Warning: " + Text(message));
         public static void LogError(object message) => Engine.Write("Error: " + Text(message));
-        public static void LogError(object message, Object context) => Engine.Write("Error: " + Text(message));
         public static void LogException(Exception exception) => Engine.LogException(exception);
     }
 

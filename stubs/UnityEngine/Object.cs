@@ -17,8 +17,6 @@ namespace UnityEngine
 
         public virtual string name { get => objectName; set => objectName = value ?? ""; }
 
-        public int GetInstanceID() => instanceId;
-
         internal static bool IsDead(Object o) => ReferenceEquals(o, null) || o.destroyed;
 
         public static bool operator ==(Object a, Object b)
@@ -47,8 +45,6 @@ namespace UnityEngine
             Engine.DestroyNow(obj);
         }
 
-        public static void DontDestroyOnLoad(Object target) { }
-
         public static T Instantiate<T>(T original) where T : Object =>
             (T)Cloner.Instantiate(original, null, false, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object =>
@@ -59,19 +55,6 @@ namespace UnityEngine
             (T)Cloner.Instantiate(original, null, false, position, rotation);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
             (T)Cloner.Instantiate(original, parent, false, position, rotation);
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (Object o in Engine.FindSceneObjects(typeof(T), false)) return (T)o;
-            return null;
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            List<T> list = new List<T>();
-            foreach (Object o in Engine.FindSceneObjects(typeof(T), false)) list.Add((T)o);
-            return list.ToArray();
-        }
     }
 
     public sealed class GameObject : Object
@@ -82,22 +65,15 @@ namespace UnityEngine
         internal readonly int order;
         string tagValue = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, null) { }
-
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name)
         {
             this.name = name;
             order = Engine.Register(this);
-            Transform t = new Transform();
-            t.Attach(this);
-            if (components != null)
-                foreach (Type c in components) AddComponent(c);
+            new Transform().Attach(this);
         }
 
         public Transform transform => (Transform)components[0];
         public GameObject gameObject => this;
-        public int layer { get; set; }
 
         public string tag
         {
@@ -203,17 +179,6 @@ namespace UnityEngine
             return default;
         }
 
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            List<T> list = new List<T>();
-            for (Transform t = transform; t != null; t = t.parentTransform)
-            {
-                if (!includeInactive && !t.gameObject.activeInHierarchy) continue;
-                list.AddRange(t.gameObject.GetComponents<T>());
-            }
-            return list.ToArray();
-        }
-
         /// <summary>First active scene object of that name, or a path "a/b/c".</summary>
         public static GameObject Find(string name)
         {
@@ -253,7 +218,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive = false) => owner.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>(bool includeInactive = false) => owner.GetComponentInParent<T>(includeInactive);
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => owner.GetComponentsInParent<T>(includeInactive);
 
         internal virtual void Attach(GameObject go)
         {
@@ -289,5 +253,8 @@ namespace UnityEngine
         public bool isActiveAndEnabled => m_Enabled && owner != null && owner.activeInHierarchy;
     }
 
-    public class ScriptableObject : Object { }
+    public class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject, new() => new T { name = "" };
+    }
 }

@@ -11,13 +11,12 @@ namespace UnityEngine
     public abstract class Collider2D : Behaviour
     {
         [SerializeField] bool m_IsTrigger;
-        [SerializeField] Vector2 m_Offset;
+        [SerializeField] internal Vector2 m_Offset;
 
         public bool isTrigger { get => m_IsTrigger; set => m_IsTrigger = value; }
-        public Vector2 offset { get => m_Offset; set => m_Offset = value; }
 
         /// <summary>The body this collider moves with: on its own object or a parent.</summary>
-        public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>(true);
+        internal Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>(true);
 
         /// <summary>Box size before scaling (local units).</summary>
         internal abstract Vector2 LocalSize { get; }
@@ -56,40 +55,27 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        [SerializeField] Vector2 m_Size = Vector2.one;
+        [SerializeField] Vector2 m_Size = new Vector2(1, 1);
 
         public Vector2 size { get => m_Size; set => m_Size = value; }
         internal override Vector2 LocalSize => m_Size;
 
         internal override void Added()
         {
-            if (SpriteBox(out Bounds b)) { m_Size = b.size; offset = b.center; }
-        }
-    }
-
-    public class CircleCollider2D : Collider2D
-    {
-        [SerializeField] float m_Radius = 0.5f;
-
-        public float radius { get => m_Radius; set => m_Radius = value; }
-        internal override Vector2 LocalSize => new Vector2(m_Radius * 2f, m_Radius * 2f);
-
-        internal override void Added()
-        {
-            if (SpriteBox(out Bounds b)) { m_Radius = Mathf.Max(b.extents.x, b.extents.y); offset = b.center; }
+            if (SpriteBox(out Bounds b)) { m_Size = b.size; m_Offset = b.center; }
         }
     }
 
     /// <summary>Treated as the box around its shape (the sprite's box when added, else a unit box).</summary>
     public class PolygonCollider2D : Collider2D
     {
-        [SerializeField] Vector2 m_BoxSize = Vector2.one;
+        [SerializeField] Vector2 m_BoxSize = new Vector2(1, 1);
 
         internal override Vector2 LocalSize => m_BoxSize;
 
         internal override void Added()
         {
-            if (SpriteBox(out Bounds b)) { m_BoxSize = b.size; offset = b.center; }
+            if (SpriteBox(out Bounds b)) { m_BoxSize = b.size; m_Offset = b.center; }
         }
     }
 
@@ -103,7 +89,6 @@ namespace UnityEngine
         Vector2 force;
 
         public Vector2 velocity { get; set; }
-        public float mass { get => m_Mass; set => m_Mass = value; }
         public float gravityScale { get => m_GravityScale; set => m_GravityScale = value; }
         public bool isKinematic { get => m_IsKinematic; set => m_IsKinematic = value; }
         public bool freezeRotation { get => m_FreezeRotation; set => m_FreezeRotation = value; }
@@ -154,8 +139,6 @@ namespace UnityEngine
 
         public Collider2D collider { get; }
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
-        public Rigidbody2D rigidbody => collider.attachedRigidbody;
     }
 }
 

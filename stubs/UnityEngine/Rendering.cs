@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         [SerializeField] bool m_Orthographic = true;
         [SerializeField] float m_OrthographicSize = 5f;
-        [SerializeField] Color m_BackgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
 
         /// <summary>First enabled active camera tagged MainCamera, else the first enabled active camera.</summary>
         public static Camera main
@@ -30,7 +29,6 @@ namespace UnityEngine
         public bool orthographic { get => m_Orthographic; set => m_Orthographic = value; }
         public float orthographicSize { get => m_OrthographicSize; set => m_OrthographicSize = value; }
         public float aspect => (float)Screen.width / Screen.height;
-        public Color backgroundColor { get => m_BackgroundColor; set => m_BackgroundColor = value; }
 
         // Orthographic projection looking down +z (camera rotation ignored); screen z = distance from the camera.
         float UnitsPerPixel => 2f * m_OrthographicSize / Screen.height;
@@ -126,29 +124,25 @@ namespace UnityEngine
         }
     }
 
-    public class Texture : Object
-    {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
-    }
-
-    public class Texture2D : Texture
+    public class Texture2D : Object
     {
         public Texture2D(int width, int height)
         {
             this.width = width;
             this.height = height;
         }
+
+        public int width { get; }
+        public int height { get; }
     }
 
     public sealed class Sprite : Object
     {
         Sprite() { }
 
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; } = 100f;
+        Rect rect;
+        Vector2 pivot;          // in pixels
+        float pixelsPerUnit;
 
         /// <summary>Local box in units, from the rect size, pixels per unit and pivot.</summary>
         public Bounds bounds
@@ -171,7 +165,6 @@ namespace UnityEngine
             return new Sprite
             {
                 name = texture.name,
-                texture = texture,
                 rect = rect,
                 pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height),
                 pixelsPerUnit = pixelsPerUnit,

@@ -6,8 +6,6 @@ using UnityStandIn;
 
 namespace UnityEngine
 {
-    public enum Space { World, Self }
-
     public class Transform : Component, IEnumerable
     {
         [SerializeField] Vector3 m_LocalPosition;
@@ -48,28 +46,13 @@ namespace UnityEngine
         /// <summary>World scale, ignoring the skew rotated parents would give.</summary>
         public Vector3 lossyScale => parentTransform == null ? m_LocalScale : Vector3.Scale(parentTransform.lossyScale, m_LocalScale);
 
-        public Vector3 right { get => rotation * Vector3.right; set => rotation = FromTo(Vector3.right, value); }
-        public Vector3 up { get => rotation * Vector3.up; set => rotation = FromTo(Vector3.up, value); }
-        public Vector3 forward => rotation * Vector3.forward;
-
-        static Quaternion FromTo(Vector3 from, Vector3 to)
-        {
-            from = from.normalized;
-            to = to.normalized;
-            float d = Vector3.Dot(from, to);
-            if (d < -0.99999f) return Quaternion.AngleAxis(180f, Mathf.Abs(from.x) < 0.9f ? Vector3.Cross(from, Vector3.right) : Vector3.Cross(from, Vector3.up));
-            Vector3 c = Vector3.Cross(from, to);
-            float angle = Mathf.Atan2(c.magnitude, d) * Mathf.Rad2Deg;
-            return c.sqrMagnitude < 1e-12f ? Quaternion.identity : Quaternion.AngleAxis(angle, c);
-        }
-
-        public Vector3 TransformPoint(Vector3 p)
+        internal Vector3 TransformPoint(Vector3 p)
         {
             Vector3 q = m_LocalRotation * Vector3.Scale(m_LocalScale, p) + m_LocalPosition;
             return parentTransform == null ? q : parentTransform.TransformPoint(q);
         }
 
-        public Vector3 InverseTransformPoint(Vector3 p)
+        internal Vector3 InverseTransformPoint(Vector3 p)
         {
             if (parentTransform != null) p = parentTransform.InverseTransformPoint(p);
             Vector3 q = Quaternion.Inverse(m_LocalRotation) * (p - m_LocalPosition);
@@ -78,57 +61,12 @@ namespace UnityEngine
 
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
 
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-
-        public void Translate(Vector3 v, Space relativeTo = Space.Self)
-        {
-            position += relativeTo == Space.World ? v : rotation * v;
-        }
-
-        public void Translate(float x, float y, float z, Space relativeTo = Space.Self) => Translate(new Vector3(x, y, z), relativeTo);
-
-        public void Rotate(Vector3 euler, Space relativeTo = Space.Self)
-        {
-            Quaternion q = Quaternion.Euler(euler);
-            if (relativeTo == Space.Self) m_LocalRotation = m_LocalRotation * q;
-            else rotation = q * rotation;
-        }
-
-        public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) => Rotate(new Vector3(x, y, z), relativeTo);
-
-        public void LookAt(Transform target) => LookAt(target.position);
-
-        public void LookAt(Vector3 worldPosition)
-        {
-            Vector3 f = (worldPosition - position).normalized;
-            if (f.sqrMagnitude < 1e-12f) return;
-            Quaternion q = FromTo(Vector3.forward, f);
-            Vector3 upNow = q * Vector3.up;
-            Vector3 upWant = Vector3.Cross(f, Vector3.Cross(Vector3.up, f)).normalized;
-            if (upWant.sqrMagnitude > 1e-12f)
-            {
-                float ang = Mathf.Atan2(Vector3.Dot(Vector3.Cross(upNow, upWant), f), Vector3.Dot(upNow, upWant)) * Mathf.Rad2Deg;
-                q = Quaternion.AngleAxis(ang, f) * q;
-            }
-            rotation = q;
-        }
-
         // ---- hierarchy ----
 
         public Transform parent
         {
             get => parentTransform;
             set => SetParent(value, true);
-        }
-
-        public Transform root
-        {
-            get
-            {
-                Transform t = this;
-                while (t.parentTransform != null) t = t.parentTransform;
-                return t;
-            }
         }
 
         public int childCount => children.Count;
@@ -164,13 +102,6 @@ namespace UnityEngine
             if (wasActive != nowActive) Engine.HierarchyActivityChanged(gameObject, nowActive);
         }
 
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t.parentTransform)
-                if (t == p) return true;
-            return false;
-        }
-
         /// <summary>Direct child by name, or a path "a/b".</summary>
         public Transform Find(string n)
         {
@@ -196,22 +127,6 @@ namespace UnityEngine
                 i++;
             }
             return 0;
-        }
-
-        public void SetSiblingIndex(int index)
-        {
-            if (parentTransform == null) return;
-            List<Transform> list = parentTransform.children;
-            list.Remove(this);
-            list.Insert(Mathf.Clamp(index, 0, list.Count), this);
-        }
-
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-
-        public void DetachChildren()
-        {
-            foreach (Transform c in children.ToArray()) c.SetParent(null, true);
         }
 
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
