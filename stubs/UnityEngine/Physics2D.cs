@@ -14,6 +14,7 @@ namespace UnityEngine
         [SerializeField] internal Vector2 m_Offset;
 
         public bool isTrigger { get => m_IsTrigger; set => m_IsTrigger = value; }
+        public Vector2 offset { get => m_Offset; set => m_Offset = value; }
 
         /// <summary>The body this collider moves with: on its own object or a parent.</summary>
         internal Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>(true);
