@@ -134,9 +134,9 @@ public class JarFruitGame : MainGameScript
 
     void EffectDone(EduUtils.Events.ParticleSystemEvent target)
     {
-        // The index was advanced after the round just finished started, so a value above 1 means
+        // The index was advanced after the round just finished started, so a value above 2 means
         // the third round (index 2) ended; later entries in _levels are never reached.
-        if (_currentLevelIndex > 1)
+        if (_currentLevelIndex > 2)
         {
             Debug.Log("END GAME GOOD!");
             die(Outcome.GOOD);
