@@ -141,6 +141,7 @@ namespace Play
                 ObjectSequence sequence = o.GetComponent<ObjectSequence>();
                 if (sequence != null && sequence.CurrentChild != null) text += " showing " + sequence.CurrentChild.name;
                 if (renderer != null && renderer.color != Color.white) text += " colour " + renderer.color;
+                if (renderer != null && !renderer.enabled) text += " hidden";
                 Print(text);
             }
         }
