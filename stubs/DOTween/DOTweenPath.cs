@@ -9,14 +9,10 @@ namespace DG.Tweening
     {
         public List<Vector3> wps = new List<Vector3>();   // waypoints, after the object's own position
         public float duration = 1f;
-        public float delay;
         public Ease easeType = Ease.OutQuad;
         public int loops = 1;                             // -1: forever
-        public LoopType loopType = LoopType.Restart;
-        public PathType pathType = PathType.Linear;
         public bool isLocal;                              // waypoints are local positions
         public bool autoPlay = true;
-        public bool autoKill = true;
 
         public Tween tween;
 
@@ -24,10 +20,9 @@ namespace DG.Tweening
         {
             Transform t = transform;
             Tweener path = isLocal
-                ? new PathTweener(t, () => t.localPosition, v => t.localPosition = v, wps.ToArray(), duration, pathType, 10)
-                : new PathTweener(t, () => t.position, v => t.position = v, wps.ToArray(), duration, pathType, 10);
-            path.SetEase(easeType).SetDelay(delay).SetLoops(loops, loopType);
-            path.autoKill = autoKill;
+                ? new PathTweener(t, () => t.localPosition, v => t.localPosition = v, wps.ToArray(), duration, PathType.Linear, 10)
+                : new PathTweener(t, () => t.position, v => t.position = v, wps.ToArray(), duration, PathType.Linear, 10);
+            path.SetEase(easeType).SetLoops(loops);
             if (!autoPlay) path.Pause();
             tween = path;
         }

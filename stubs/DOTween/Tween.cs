@@ -78,7 +78,6 @@ namespace DG.Tweening
         internal bool playing = true;
         internal bool started;                  // start values taken (after the delay)
         internal bool completed;
-        internal bool autoKill = true;
         internal bool inSequence;
         internal float position;                // seconds since the tween began, delay included
         internal float clock;                   // game time the tween was last advanced to
@@ -142,7 +141,7 @@ namespace DG.Tweening
             Show(loop, 1f);
             completed = true;
             playing = false;
-            if (autoKill && !inSequence) active = false;
+            if (!inSequence) active = false;
             onComplete?.Invoke();
         }
 

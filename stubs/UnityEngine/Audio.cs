@@ -1,4 +1,4 @@
-// Stand-in for Unity's audio (clips with a length, sources that "play" for that long; nothing is heard),
+// Stand-in for Unity's audio (clips with a length, sources that report each Play; nothing is heard),
 // written for this project; not Unity's code.
 using UnityStandIn;
 
@@ -21,26 +21,9 @@ namespace UnityEngine
     {
         [SerializeField] AudioClip m_Clip;
         [SerializeField] float m_Volume = 1f;
-        [SerializeField] bool m_Loop;
-
-        bool playing;
-        double playEnd;      // end of the clip started by Play
-        double oneShotEnd;   // end of the longest PlayOneShot still sounding
 
         public AudioClip clip { get => m_Clip; set => m_Clip = value; }
         public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
-        public bool loop { get => m_Loop; set => m_Loop = value; }
-
-        /// <summary>True from Play until the clip's length has passed, or until Stop; loops play on.</summary>
-        public bool isPlaying
-        {
-            get
-            {
-                if (!isActiveAndEnabled) return false;
-                bool main = playing && (m_Loop || Engine.time < playEnd - 1e-6);
-                return main || Engine.time < oneShotEnd - 1e-6;
-            }
-        }
 
         bool CanPlay()
         {
@@ -52,24 +35,10 @@ namespace UnityEngine
         public void Play()
         {
             if (m_Clip == null || !CanPlay()) return;
-            playing = true;
-            playEnd = Engine.time + m_Clip.length;
             Engine.RaiseSoundPlayed(m_Clip);
         }
 
-        public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            if (clip == null || !CanPlay()) return;
-            oneShotEnd = System.Math.Max(oneShotEnd, Engine.time + clip.length);
-            Engine.RaiseSoundPlayed(clip);
-        }
-
-        public void Stop()
-        {
-            playing = false;
-            oneShotEnd = 0;
-        }
+        /// <summary>Nothing is heard, so there is nothing to stop.</summary>
+        public void Stop() { }
     }
 }

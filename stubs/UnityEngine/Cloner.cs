@@ -21,16 +21,7 @@ namespace UnityStandIn
         internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays, Vector3? position, Quaternion? rotation)
         {
             if (Object.IsDead(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject srcRoot = original is GameObject g ? g : (original as Component)?.gameObject;
-            if (srcRoot == null)
-            {
-                Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
-                Map map0 = new Map();
-                CopyFields(original, copy, map0, 0);
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
-
+            GameObject srcRoot = original is GameObject g ? g : ((Component)original).gameObject;
             Map map = new Map();
             GameObject root = CopyTree(srcRoot, map);
             root.name = srcRoot.name + "(Clone)";

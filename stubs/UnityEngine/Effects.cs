@@ -30,8 +30,6 @@ namespace UnityEngine
             playEnd = Engine.time + m_Duration;
         }
 
-        public void Stop() { playing = false; }
-
         internal override void Activated()
         {
             Play();
@@ -40,9 +38,7 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        /// <summary>The state last asked for with Play.</summary>
-        internal string state;
-
-        public void Play(string stateName) { state = stateName; }
+        /// <summary>Nothing is shown, so the state asked for is not kept.</summary>
+        public void Play(string stateName) { }
     }
 }

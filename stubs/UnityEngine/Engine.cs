@@ -21,7 +21,6 @@ namespace UnityStandIn
         internal static bool inFixedUpdate;
         internal static bool loading;
 
-        static int creationCounter;
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<Component> components = new List<Component>();
         static readonly List<(Object obj, double due)> pendingDestroy = new List<(Object, double)>();
@@ -120,7 +119,6 @@ namespace UnityStandIn
                 }
             }
             SendToAll("LateUpdate");
-            Coroutines.EndOfFrame();
             RunPendingDestroys();
         }
 
@@ -170,10 +168,9 @@ namespace UnityStandIn
 
         // ---------------------------------------------------------------- registry
 
-        internal static int Register(GameObject go)
+        internal static void Register(GameObject go)
         {
             objects.Add(go);
-            return ++creationCounter;
         }
 
         internal static IEnumerable<GameObject> RootObjects()
@@ -198,12 +195,11 @@ namespace UnityStandIn
             if (type == typeof(Transform)) return go.transform;
             if (addRequired)
                 foreach (RequireComponent req in type.GetCustomAttributes<RequireComponent>(true))
-                    foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                    foreach (Type t in new[] { req.m_Type0, req.m_Type1 })
                         if (t != null && !t.IsAbstract && go.GetComponent(t) == null) go.AddComponent(t);
 
             Component c = (Component)Activator.CreateInstance(type, true);
             c.Attach(go);
-            c.order = ++creationCounter;
             components.Add(c);
             return c;
         }
@@ -379,7 +375,7 @@ namespace UnityStandIn
             if (c.destroyed) return;
             c.destroyed = true;
             components.Remove(c);
-            if (c is MonoBehaviour mb) Invokes.Cancel(mb, null);
+            if (c is MonoBehaviour mb) Invokes.Cancel(mb);
             c.OnRemoved();
         }
     }
@@ -476,9 +472,6 @@ namespace UnityStandIn
                 case WaitForSeconds w:
                     c.resumeTime = Engine.time + w.seconds;
                     break;
-                case WaitForEndOfFrame _:
-                    c.endOfFrame = true;
-                    break;
                 case Coroutine other:
                     if (!other.finished) c.waitingFor = other;
                     break;
@@ -506,18 +499,8 @@ namespace UnityStandIn
         {
             foreach (Coroutine c in running.ToArray())
             {
-                if (c.finished || c.endOfFrame || c.waitingFor != null) continue;
+                if (c.finished || c.waitingFor != null) continue;
                 if (Engine.frame < c.resumeFrame || Engine.time < c.resumeTime - 1e-6) continue;
-                Advance(c);
-            }
-        }
-
-        internal static void EndOfFrame()
-        {
-            foreach (Coroutine c in running.ToArray())
-            {
-                if (c.finished || !c.endOfFrame) continue;
-                c.endOfFrame = false;
                 Advance(c);
             }
         }
@@ -543,18 +526,15 @@ namespace UnityStandIn
             entries.Add(new Entry { target = target, method = method, due = Engine.time + Math.Max(0f, delay), repeat = repeat });
         }
 
-        internal static void Cancel(MonoBehaviour target, string method)
+        internal static void Cancel(MonoBehaviour target)
         {
             foreach (Entry e in entries.ToArray())
             {
-                if (e.target != (object)target || (method != null && e.method != method)) continue;
+                if (e.target != (object)target) continue;
                 e.cancelled = true;
                 entries.Remove(e);
             }
         }
-
-        internal static bool IsInvoking(MonoBehaviour target, string method) =>
-            entries.Exists(e => e.target == (object)target && (method == null || e.method == method));
 
         internal static void Tick()
         {

@@ -26,11 +26,10 @@ namespace UnityEngine
         /// <summary>Pointer position in screen pixels (z = 0).</summary>
         public static Vector3 mousePosition => InputState.mousePosition;
 
-        public static bool GetMouseButton(int button) => InputState.Held(InputState.buttons, button);
         public static bool GetMouseButtonDown(int button) => InputState.buttonsDown.Contains(button);
         public static bool GetMouseButtonUp(int button) => InputState.buttonsUp.Contains(button);
 
-        public static bool GetKey(KeyCode key) => InputState.Held(InputState.keys, (int)key);
+        public static bool GetKey(KeyCode key) => InputState.Held((int)key);
         public static bool GetKeyDown(KeyCode key) => InputState.keysDown.Contains((int)key);
         public static bool GetKeyUp(KeyCode key) => InputState.keysUp.Contains((int)key);
 
@@ -71,12 +70,12 @@ namespace UnityStandIn
         static readonly HashSet<int> newButtonsDown = new HashSet<int>(), newButtonsUp = new HashSet<int>();
         static readonly HashSet<int> newKeysDown = new HashSet<int>(), newKeysUp = new HashSet<int>();
         // Held for this frame: pressed now, or pressed and released since the last frame.
-        static readonly HashSet<int> heldButtons = new HashSet<int>(), heldKeys = new HashSet<int>();
+        static readonly HashSet<int> heldKeys = new HashSet<int>();
 
         internal static void Clear()
         {
             mousePosition = Vector3.zero;
-            foreach (HashSet<int> s in new[] { buttons, keys, buttonsDown, buttonsUp, keysDown, keysUp, newButtonsDown, newButtonsUp, newKeysDown, newKeysUp, heldButtons, heldKeys })
+            foreach (HashSet<int> s in new[] { buttons, keys, buttonsDown, buttonsUp, keysDown, keysUp, newButtonsDown, newButtonsUp, newKeysDown, newKeysUp, heldKeys })
                 s.Clear();
         }
 
@@ -90,8 +89,7 @@ namespace UnityStandIn
             else { state.Remove(id); ups.Add(id); }
         }
 
-        internal static bool Held(HashSet<int> state, int id) =>
-            state.Contains(id) || (state == buttons ? heldButtons : heldKeys).Contains(id);
+        internal static bool Held(int id) => keys.Contains(id) || heldKeys.Contains(id);
 
         internal static void BeginFrame()
         {
@@ -99,8 +97,6 @@ namespace UnityStandIn
             Move(newButtonsUp, buttonsUp);
             Move(newKeysDown, keysDown);
             Move(newKeysUp, keysUp);
-            heldButtons.Clear();
-            heldButtons.UnionWith(buttonsDown);
             heldKeys.Clear();
             heldKeys.UnionWith(keysDown);
         }

@@ -13,7 +13,6 @@ namespace UnityEngine
         string objectName = "";
 
         internal bool destroyed;
-        internal bool destroyQueued;
 
         public virtual string name { get => objectName; set => objectName = value ?? ""; }
 
@@ -62,13 +61,12 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool activeSelfValue = true;
         internal bool prefabMark;
-        internal readonly int order;
         string tagValue = "Untagged";
 
         public GameObject(string name)
         {
             this.name = name;
-            order = Engine.Register(this);
+            Engine.Register(this);
             new Transform().Attach(this);
         }
 
@@ -179,22 +177,11 @@ namespace UnityEngine
             return default;
         }
 
-        /// <summary>First active scene object of that name, or a path "a/b/c".</summary>
+        /// <summary>First active scene object of that name.</summary>
         public static GameObject Find(string name)
         {
-            string[] parts = name.Trim('/').Split('/');
             foreach (GameObject go in Engine.SceneObjects)
-            {
-                if (!go.activeInHierarchy || go.name != parts[parts.Length - 1]) continue;
-                Transform t = go.transform;
-                bool ok = true;
-                for (int i = parts.Length - 2; i >= 0 && ok; i--)
-                {
-                    t = t.parentTransform;
-                    ok = t != null && t.name == parts[i];
-                }
-                if (ok && (!name.StartsWith("/") || t.parentTransform == null)) return go;
-            }
+                if (go.activeInHierarchy && go.name == name) return go;
             return null;
         }
     }
@@ -202,14 +189,13 @@ namespace UnityEngine
     public class Component : Object
     {
         internal GameObject owner;
-        internal int order;
 
         public GameObject gameObject => owner;
         public Transform transform => owner.transform;
 
         public override string name { get => owner.name; set => owner.name = value; }
 
-        public string tag { get => owner.tag; set => owner.tag = value; }
+        public string tag => owner.tag;
         public bool CompareTag(string t) => owner.CompareTag(t);
 
         public T GetComponent<T>() => owner.GetComponent<T>();

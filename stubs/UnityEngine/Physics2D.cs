@@ -136,10 +136,9 @@ namespace UnityEngine
     /// <summary>What OnCollisionEnter2D receives: the other side of the contact.</summary>
     public class Collision2D
     {
-        internal Collision2D(Collider2D other) { collider = other; }
+        internal Collision2D(Collider2D other) { gameObject = other.gameObject; }
 
-        public Collider2D collider { get; }
-        public GameObject gameObject => collider.gameObject;
+        public GameObject gameObject { get; }
     }
 }
 
@@ -150,7 +149,7 @@ namespace UnityStandIn
     /// <summary>
     /// One physics step: bodies integrate (gravity, forces, velocity); dynamic bodies are pushed out of
     /// solid colliders along the axis they came in by (velocity on that axis zeroed); then contacts are
-    /// compared with the last step's and OnTriggerEnter2D/Exit2D and OnCollisionEnter2D/Exit2D are sent.
+    /// compared with the last step's and OnTriggerEnter2D and OnCollisionEnter2D are sent for new ones.
     /// A trigger pair starts when either side has a Rigidbody2D or either collider moved since the last
     /// step (Unity needs a body; objects moved by code or tweens are let in too).
     /// </summary>
@@ -159,7 +158,7 @@ namespace UnityStandIn
         internal const float ContactOffset = 0.01f;
         internal static readonly Vector2 Gravity = new Vector2(0, -9.81f);
 
-        static readonly Dictionary<(Collider2D, Collider2D), bool> contacts = new Dictionary<(Collider2D, Collider2D), bool>();
+        static readonly HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
         static readonly Dictionary<Collider2D, Bounds> lastBounds = new Dictionary<Collider2D, Bounds>();
 
         internal static void Clear()
@@ -252,7 +251,7 @@ namespace UnityStandIn
                     if (ra != null && ra == rb) continue;
                     bool trigger = a.isTrigger || b.isTrigger;
                     (Collider2D, Collider2D) key = (a, b);
-                    bool known = contacts.ContainsKey(key);
+                    bool known = contacts.Contains(key);
                     if (trigger)
                     {
                         if (!Overlap(now[a], now[b], known ? 0f : -1e-4f)) continue;
@@ -268,17 +267,12 @@ namespace UnityStandIn
                 }
             }
 
-            List<(Collider2D, Collider2D, bool)> exited = new List<(Collider2D, Collider2D, bool)>();
-            foreach (KeyValuePair<(Collider2D, Collider2D), bool> pair in contacts)
-                if (!seen.Contains(pair.Key)) exited.Add((pair.Key.Item1, pair.Key.Item2, pair.Value));
-            foreach ((Collider2D a, Collider2D b, bool _) in exited) contacts.Remove((a, b));
-            foreach ((Collider2D a, Collider2D b, bool trigger) in entered) contacts[(a, b)] = trigger;
+            contacts.RemoveWhere(key => !seen.Contains(key));
+            foreach ((Collider2D a, Collider2D b, bool _) in entered) contacts.Add((a, b));
 
             lastBounds.Clear();
             foreach (KeyValuePair<Collider2D, Bounds> p in now) lastBounds[p.Key] = p.Value;
 
-            foreach ((Collider2D a, Collider2D b, bool trigger) in exited)
-                Notify(a, b, trigger ? "OnTriggerExit2D" : "OnCollisionExit2D", trigger);
             foreach ((Collider2D a, Collider2D b, bool trigger) in entered)
                 Notify(a, b, trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D", trigger);
         }

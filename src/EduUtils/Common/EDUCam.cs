@@ -26,6 +26,16 @@ namespace EduUtils.Common
             }
         }
 
+        /// <summary>The camera EDUCam sits on, else Camera.main (null when there is neither).</summary>
+        internal static Camera SceneCamera
+        {
+            get
+            {
+                Camera cam = Instance != null ? Instance.attachedCamera : null;
+                return cam != null ? cam : Camera.main;
+            }
+        }
+
         private void Awake()
         {
             Instance = this;

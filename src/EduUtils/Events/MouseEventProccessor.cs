@@ -72,12 +72,7 @@ namespace EduUtils.Events
                 return;
             }
 
-            Camera cam = EDUCam.Instance != null ? EDUCam.Instance.attachedCamera : null;
-            if (cam == null)
-            {
-                cam = Camera.main;
-            }
-
+            Camera cam = EDUCam.SceneCamera;
             if (cam == null)
             {
                 return;

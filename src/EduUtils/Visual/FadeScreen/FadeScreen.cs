@@ -117,12 +117,7 @@ namespace EduUtils.Visual.FadeScreen
         /// <summary>Centres the cover on the camera and scales it to the camera's view.</summary>
         private void FitToCamera()
         {
-            Camera cam = EDUCam.Instance != null ? EDUCam.Instance.attachedCamera : null;
-            if (cam == null)
-            {
-                cam = Camera.main;
-            }
-
+            Camera cam = EDUCam.SceneCamera;
             if (cam == null)
             {
                 return;
