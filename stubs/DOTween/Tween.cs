@@ -58,7 +58,9 @@ namespace DG.Tweening
                 }
                 catch (Exception e)
                 {
+                    // As in safe mode, a tween that throws is logged once and killed.
                     Debug.LogException(e);
+                    tween.active = false;
                 }
             }
             tweens.RemoveAll(t => !t.active || t.inSequence);
