@@ -133,6 +133,17 @@ namespace Play.Scenes
             return Prefab(go.AddComponent<ParticleSystemCleaner>());
         }
     
+        /// <summary>The juice games' glass, empty, with a juice colour a tube.</summary>
+        public static GlassController Glass(Color[] juiceColors)
+        {
+            GameObject glass = Obj("Glass", null, 5, -2.5f);
+            Sprite(glass, 2, 3, null, 1);
+            GameObject juice = Obj("Juice", glass);
+            SpriteRenderer juiceRenderer = Sprite(juice, 1.8f, 2.8f, null, 2);
+            juice.transform.localScale = new Vector3(1, 0, 1);
+            return Add<GlassController>(glass, "juice", juiceRenderer, "juiceColors", juiceColors);
+        }
+
         /// <summary>The lives display: one icon a life, in a row at the top left.</summary>
         public static LifeHUD Lives(int count)
         {

@@ -46,12 +46,7 @@ namespace Play.Scenes
             foreach (TargetType type in Enum.GetValues(typeof(TargetType)))
                 voices.Add(new VoiceDataDefinition { targetType = type, voiceClip = Kit.Clip(type.ToString().ToLowerInvariant(), 1f) });
 
-            GameObject glass = Kit.Obj("Glass", null, 5, -2.5f);
-            Kit.Sprite(glass, 2, 3, null, 1);
-            GameObject juice = Kit.Obj("Juice", glass);
-            Kit.Sprite(juice, 1.8f, 2.8f, null, 2);
-            juice.transform.localScale = new Vector3(1, 0, 1);
-            GlassController glassController = Kit.Add<GlassController>(glass, "juice", juice.GetComponent<SpriteRenderer>(), "juiceColors", Juices);
+            GlassController glassController = Kit.Glass(Juices);
 
             GameObject relisten = Kit.Obj("Relisten", null, 8, 4.2f);
             Kit.Sprite(relisten, 1, 1, null, 5);

@@ -45,12 +45,7 @@ namespace Play.Scenes
                 ups[i] = Kit.Obj(Colours[i] + "TubeUp", null, x, 0.5f).transform;
             }
 
-            GameObject glass = Kit.Obj("Glass", null, 5, -2.5f);
-            Kit.Sprite(glass, 2, 3, null, 1);
-            GameObject juice = Kit.Obj("Juice", glass);
-            Kit.Sprite(juice, 1.8f, 2.8f, null, 2);
-            juice.transform.localScale = new Vector3(1, 0, 1);
-            GlassController glassController = Kit.Add<GlassController>(glass, "juice", juice.GetComponent<SpriteRenderer>(), "juiceColors", Juices);
+            GlassController glassController = Kit.Glass(Juices);
 
             GameObject relisten = Kit.Obj("Relisten", null, 8, 4.2f);
             Kit.Sprite(relisten, 1, 1, null, 5);
