@@ -19,6 +19,7 @@ namespace Play
         public readonly List<string> Output = new List<string>();
         private readonly Action<string> _echo;
         private static Player _current;
+        private bool _over;
 
         static Player()
         {
@@ -48,6 +49,7 @@ namespace Play
 
         private void Print(string line)
         {
+            _over |= line.StartsWith("die: ");
             line = "[" + Time.time.ToString("0.00", CultureInfo.InvariantCulture) + "] " + line;
             Output.Add(line);
             _echo?.Invoke(line);
@@ -60,15 +62,20 @@ namespace Play
         {
             string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) return;
+            if (_over && new[] { "wait", "click", "clickat", "mouse", "key" }.Contains(words[0]))
+            {
+                Print("game over");
+                return;
+            }
             try
             {
                 switch (words[0])
                 {
-                    case "wait": Engine.Run(Number(words[1])); break;
+                    case "wait": Wait(Number(words[1])); break;
                     case "look": Look(); break;
                     case "click": ClickObject(Rest(words, 1)); break;
                     case "clickat": Click(new Vector3(Number(words[1]), Number(words[2]), 0)); break;
-                    case "mouse": Engine.SetMouseWorld(new Vector3(Number(words[1]), Number(words[2]), 0)); Engine.Step(); break;
+                    case "mouse": Engine.SetMouseWorld(new Vector3(Number(words[1]), Number(words[2]), 0)); Step(); break;
                     case "key": Key(words); break;
                     case "setkey": AndroidSecondaryStorage.SetKey(words[1], Rest(words, 2)); Print("set " + words[1]); break;
                     case "getkey": Print(words[1] + " = " + AndroidSecondaryStorage.GetKey(words[1], Rest(words, 2))); break;
@@ -86,14 +93,27 @@ namespace Play
 
         private static float Number(string word) => float.Parse(word, CultureInfo.InvariantCulture);
 
+        /// <summary>One frame, unless the game is over: the app that loads a game leaves it at its die.</summary>
+        private void Step()
+        {
+            if (!_over) Engine.Step();
+        }
+
+        /// <summary>As Engine.Run, frame by frame, stopping at the game's die.</summary>
+        private void Wait(float seconds)
+        {
+            double frame = Math.Round(Time.time / Engine.FrameTime), end = frame * Engine.FrameTime + seconds - 1e-6;
+            while (!_over && frame++ * Engine.FrameTime < end) Engine.Step();
+        }
+
         private void Key(string[] words)
         {
             KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1], true);
             Engine.SetKey(key, true);
-            if (words.Length > 2) Engine.Run(Number(words[2]));
-            else Engine.Step();
+            if (words.Length > 2) Wait(Number(words[2]));
+            else Step();
             Engine.SetKey(key, false);
-            Engine.Step();
+            Step();
         }
 
         /// <summary>The first active object whose name, or the end of whose path, matches.</summary>
@@ -115,11 +135,11 @@ namespace Play
         public void Click(Vector3 world)
         {
             Engine.SetMouseWorld(world);
-            Engine.Step();
+            Step();
             Engine.SetMouseButton(0, true);
-            Engine.Step();
+            Step();
             Engine.SetMouseButton(0, false);
-            Engine.Step();
+            Step();
         }
 
         public static string Path(GameObject o) =>

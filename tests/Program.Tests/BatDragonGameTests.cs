@@ -11,7 +11,7 @@ public class BatDragonGameTests
     {
         Player player = new Player("BatDragonGame", 1);
         Transform dragon = Player.Find("Dragon").transform;
-        while (Time.time < 61)
+        while (!player.Saw("die:") && Time.time < 61)
         {
             // The next rock still to come: a low one means fly high, a high one fly low.
             Transform rock = Engine.SceneObjects.Where(o => o.GetComponent<ObstacleMover>() != null)

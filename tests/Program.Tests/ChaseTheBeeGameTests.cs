@@ -24,8 +24,10 @@ public class ChaseTheBeeGameTests
     public void BeesReachingTheFaceTakeEveryLife()
     {
         Player player = new Player("ChaseTheBeeGame", 1);
-        player.Run("wait 20");
+        player.Run("wait 65");
         Assert.Equal(2, player.Output.Count(l => l.Contains("bad hit!")));
-        Assert.True(player.Saw("die: BAD"));
+        player.Run("clickat 0 0");
+        Assert.EndsWith("die: BAD", player.Output[^2]);
+        Assert.EndsWith("game over", player.Output[^1]);
     }
 }
