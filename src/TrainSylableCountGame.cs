@@ -127,6 +127,7 @@ public class TrainSylableCountGame : MainGameScript
             AudioClip clip = soundMaps[selectedElement.elementSylableCount-1].audioClips[siblingIndex];
             // Clicks stay locked until the word has finished playing, when SoundComplete
             // re-enables them.
+            _canClick = false;
             _soundManager.addSound(clip, "SFX").Play().SoundComplete += SoundComplete;
         }
     }

@@ -128,8 +128,6 @@ namespace UnityStandIn
             while (time < end) Step();
         }
 
-        public static void SetMouseScreen(Vector3 screen) { InputState.mousePosition = screen; }
-
         public static void SetMouseWorld(Vector3 world)
         {
             Camera cam = Camera.main;

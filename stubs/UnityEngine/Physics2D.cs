@@ -35,10 +35,11 @@ namespace UnityEngine
 
         internal bool Live => enabled && !destroyed && gameObject.activeInHierarchy && !gameObject.IsAsset;
 
+        /// <summary>True when the point is in the box; a box with no area (scaled to 0) is never hit.</summary>
         public bool OverlapPoint(Vector2 point)
         {
             Bounds b = bounds;
-            return point.x >= b.min.x && point.x <= b.max.x && point.y >= b.min.y && point.y <= b.max.y;
+            return b.size.x > 0 && b.size.y > 0 && point.x >= b.min.x && point.x <= b.max.x && point.y >= b.min.y && point.y <= b.max.y;
         }
 
         /// <summary>True while both boxes overlap or touch (within Unity's 0.01 contact offset).</summary>

@@ -32,6 +32,8 @@ public class TrainSylableCountGameTests
     public void WrongCountsCostLivesUntilTheGameIsLost()
     {
         Player player = new Player("TrainSylableCountGame", 1);
+        player.Run("click Check"); // while the word plays: ignored
+        Assert.False(player.Saw("BAD!"));
         player.Run("wait 1");
         for (int wagon = 1; wagon <= Question().elementSylableCount + 1; wagon++)
         {
