@@ -78,7 +78,7 @@ public class AbstractJarCountLevel : AbstractJarFruitLevel
     private void OnPaperClick(GameObject target, MouseEventType type)
     {
         // A repeated press on the paper that just got a wrong answer is ignored, so the same
-        // mistake does not cost twice in a row.
+        // mistake does not cost twice in a row; a new selection clears it.
         if (type == MouseEventType.DOWN && _canClick)
             if (_lastClickedPaper && _lastClickedPaper == target)
                 return;
@@ -200,6 +200,7 @@ public class AbstractJarCountLevel : AbstractJarFruitLevel
     private void SelectNumber(ObjectSequence target)
     {
         _selectedNumber = target;
+        _lastClickedPaper = null;
         CreateBorder(target.gameObject);
     }
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using EduUtils.Events;
 using EduUtils.GameUtil;
 using EduUtils.Sound;
@@ -116,16 +117,18 @@ public class CakeBuilderGame : MainGameScript
 
     private void OnClick(bool good)
     {
-        this.good = good;
-        // The short delay lets the level's own reaction run before the sound and life loss.
+        goods.Enqueue(good);
+        // The short delay lets the level's own reaction run before the sound and life loss; each
+        // delayed call takes its own click's result, in order.
         Invoke(nameof(OnClickDelayed), .1f);
     }
 
-    private bool good;
+    private readonly Queue<bool> goods = new Queue<bool>();
     
 
     private void OnClickDelayed()
     {
+        bool good = goods.Dequeue();
         _soundManager.Play(good ? _goodClickSound : _badClickSound);
         if (!good)
             if (lifeHUD.decreaseLifes() <= 0)

@@ -154,6 +154,7 @@ public class ChaseTheBeeGame : MainGameScript
             }
             else
             {
+                gameEnded = true;
                 die(0);
             }
         }

@@ -199,7 +199,7 @@ public class FruitCrushLevel : AbstractJarFruitLevel
 						element.isFalling = true;
 						var temp = element;
 						element.transform
-					   .DOBlendableMoveBy(Vector3.zero - element.transform.localPosition, 	// Destination 		
+					   .DOBlendableLocalMoveBy(Vector3.zero - element.transform.localPosition, 	// Destination 		
 											timeCalc.calcTime(element.transform.localPosition, Vector3.zero) * MOVE_EASE_TIME_SCALE)			// Time
 					   .SetEase(Ease.Linear)
 					   .OnComplete(() => { DoneFall(temp); });
@@ -556,12 +556,16 @@ public class FruitCrushLevel : AbstractJarFruitLevel
 		}
 
 		var jam = bottleJams[fruitIndex].GetComponent<ScalingBar>();
+		// A fill still running for this jar is completed first, so fruits that land together
+		// each add their own step.
+		DOTween.Kill(jam, true);
 		var currPercentage = jam.precentage;
 		// Each fruit adds jarFillValue percent, capped at 100. With the default 10, ten fruits
 		// fill one jar.
 		var nextPercentage = Mathf.Clamp(currPercentage + jarFillValue, 0.0f, 100.0f);
 
 		DOTween.To(()=>currPercentage, x => currPercentage = x, nextPercentage, 0.2f)
+			.SetTarget(jam)
 			.OnUpdate(()=> { jam.precentage = currPercentage; })
 			.SetEase(Ease.Linear)
 			.OnComplete(() => {

@@ -273,6 +273,8 @@ public class GatherBottles : MainGameScript
     {
         if (other.name == "horik")
         {
+            // A bottle on its way to the box counts once.
+            trigger.TriggerEntered -= BottleEntered;
             sManager.Play(boopFXClip);
             float time = timeCalc.calcTime(trigger.transform.position, boxTransform.position);
 

@@ -36,7 +36,7 @@ public class HookCollectorController : MonoBehaviour
     {
         // Keeps the swing on the side it currently leans toward. The angle runs from 60 to -60 or
         // from -60 to 60.
-        float sign = transform.rotation.eulerAngles.z > 0 ? 1 : -1;
+        float sign = transform.rotation.eulerAngles.z > 0 && transform.rotation.eulerAngles.z < 180 ? 1 : -1;
         rotationTween?.Kill();
 
         float startAngle = 60f * sign;
@@ -90,8 +90,10 @@ public class HookCollectorController : MonoBehaviour
         if (other.CompareTag("crystal") || other.CompareTag("mole"))
         {
             _collectedTag = other.tag;
-            // The collider is disabled so the same object cannot trigger the hook again.
+            // The collider is disabled so the same object cannot trigger the hook again, and the
+            // hook grabs nothing more on this dive.
             other.enabled = false;
+            eventTarget.TriggerEntered -= OnHookTriggered;
             hookSequence.Pause();
 
             Transform claw1 = _hookClone.transform.Find("claw1");
@@ -119,7 +121,8 @@ public class HookCollectorController : MonoBehaviour
         actionDirection = -1;
 
         Stop();
-        // Replaces the paused dive so the return starts from the current depth.
+        // Replaces the paused dive, killed, so the return starts from the current depth.
+        hookSequence.Kill();
         hookSequence = DOTween.Sequence();
         hookSequence
             .Append(_hookClone.transform.DOLocalMoveY(initHookY, 1f).SetEase(Ease.Linear)).Join(rope.DOScaleY(initRopeScaleY, 1f).SetEase(Ease.Linear))

@@ -173,8 +173,7 @@ public class PandaFoodGame : MainGameScript
     private int currentBambooIndex;
 
     /// <summary>
-    /// Static, so Panda can read it without a reference; it persists across scene loads and is
-    /// never reset in Start.
+    /// Static, so Panda can read it without a reference; Start resets it for each new game.
     /// </summary>
     public static int CollectedBambooCount { get; private set; }
     private bool canClick;
@@ -191,6 +190,7 @@ public class PandaFoodGame : MainGameScript
         _goodSFX = _soundManager.addSound(goodSFX, "SFX");
         _badSFX = _soundManager.addSound(badSFX, "SFX");
         _clickSFX = _soundManager.addSound(clickFX, "SFX");
+        CollectedBambooCount = 0;
 
         // The first bamboo appears only after one full bambooSpawnInterval, since the loop waits
         // before spawning.
@@ -280,11 +280,11 @@ public class PandaFoodGame : MainGameScript
             canClick = false;
             StopAllCoroutines();
 
-            // Only OnEat is removed here, so a panda starving after the win still reaches
-            // OnPandaStarving.
+            // Both handlers are removed, so a panda starving after the win costs no life.
             foreach (var panda in pandas)
             {
                 panda.OnEat -= OnPandaEat;
+                panda.OnStarving -= OnPandaStarving;
             }
 
             Debug.Log("Game Over! Total Bamboo Collected: " + CollectedBambooCount);
@@ -314,7 +314,7 @@ public class PandaFoodGame : MainGameScript
 
     private void OnBambooClick(GameObject target, MouseEventType type)
     {
-        if (type != MouseEventType.MOUSE_DOWN)
+        if (type != MouseEventType.MOUSE_DOWN || !canClick)
         {
             return;
         }

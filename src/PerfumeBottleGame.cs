@@ -55,8 +55,8 @@ public class PerfumeBottleGame : MainGameScript
         badFXClip = sManager.addSound(badFX, "SFX");
 
         bottleRandom = new Randomizer(0, bottlePrefabs.Length - 1);
-        // The fade screen starts invisible. Each later question is built when a fade-in-out
-        // becomes invisible again, so the board swap happens hidden.
+        // The fade screen starts invisible. Each later question is built when a fade-in-out has
+        // fully covered the screen, so the board swap happens hidden.
         _fadeScreen = FadeScreen.CreateFadeScreen(FadeState.INVISIBLE, nameof(FadeScreen));
         _fadeScreen.FadeEvent += OnFade;
 
@@ -65,7 +65,7 @@ public class PerfumeBottleGame : MainGameScript
 
     void OnFade(FadeScreen target, FadeState state)
     {
-        if (state == FadeState.INVISIBLE)
+        if (state == FadeState.FULLY_VISIBLE)
         {
             putQ();
         }
@@ -220,6 +220,7 @@ public class PerfumeBottleGame : MainGameScript
                     if (lifeHUD.decreaseLifes() <= 0)
                     {
                         Debug.Log("END GAME BAD!");
+                        canClick = false;
                         die(0);
                     }
                 }

@@ -75,7 +75,7 @@ public class SaladBuilderGame : MainGameScript {
 	{
 		// The next salad is swapped in only once the screen is fully covered, so the change is
 		// hidden.
-		if (state == FadeState.INVISIBLE) {
+		if (state == FadeState.FULLY_VISIBLE) {
 			wrongClickedIngredients.Clear ();
 			salads [_saladIndex].Hide ();
 			ShowSalad ();

@@ -21,4 +21,10 @@ public class ScrollingBackground : MonoBehaviour
         _offset += scrollSpeed * Time.deltaTime;
         _material.mainTextureOffset = _offset;
     }
+
+    void OnDestroy()
+    {
+        // The instance made by Renderer.material is this object's own, so it goes with it.
+        Destroy(_material);
+    }
 }

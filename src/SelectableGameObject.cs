@@ -37,7 +37,7 @@ public class SelectableGameObject : MonoBehaviour {
 
 	private void attachedSequence_CurrentChildChanged(ObjectSequence objectSequence, uint index)
 	{
-		target = objectSequence.gameObject;
+		target = objectSequence.CurrentChild;
 	}
 
 	void showTargetRendererWarning () {
@@ -108,7 +108,7 @@ public class SelectableGameObject : MonoBehaviour {
 				sr.sortingLayerID = target_sr.sortingLayerID;
 				// One sorting step below the target, so the outline sits behind it.
 				sr.sortingOrder = target_sr.sortingOrder - 1;
-				sr.color = Color.black;
+				sr.color = selectionHighlightColor;
 			
 				selectionGameObject.transform.localScale = new Vector3(selectionScaleSize, selectionScaleSize, selectionScaleSize);
 				// Parented to the target so the highlight moves along with it.
@@ -128,9 +128,9 @@ public class SelectableGameObject : MonoBehaviour {
 			return;
 		}
 		
-		// DestroyImmediate is used in the editor because edit-mode code cannot rely on delayed
+		// DestroyImmediate is used in edit mode because edit-mode code cannot rely on delayed
 		// Destroy.
-		if(!Application.isEditor)
+		if(Application.isPlaying)
 		{
 			Destroy(toDestroy);
 		}

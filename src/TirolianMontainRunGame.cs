@@ -28,8 +28,8 @@ public class TirolianMontainRunGame : MainGameScript
     [SerializeField] private float descentSpeed = 1.5f;
 
     /// <summary>
-    /// The camera target is set in Awake so the camera has it before any Start runs. ShowPlayer
-    /// refreshes it later.
+    /// The camera target is set in Awake so the camera has it before any Start runs. Start sets it
+    /// again once ShowPlayer has found the first rope's end point.
     /// </summary>
     private void Awake()
     {
@@ -52,6 +52,7 @@ public class TirolianMontainRunGame : MainGameScript
         }
 
         paths[0].ShowPlayer();
+        cam.target = paths[0].endPoint;
 
         foreach (AbstractSpawner spawner in spawners)
         {

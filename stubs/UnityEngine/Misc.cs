@@ -36,7 +36,7 @@ namespace UnityEngine
             }
         }
 
-        public static bool isEditor => false;
+        public static bool isPlaying => true;
     }
 
     public static class Screen

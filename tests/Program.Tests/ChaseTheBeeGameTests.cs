@@ -29,5 +29,9 @@ public class ChaseTheBeeGameTests
         player.Run("clickat 0 0");
         Assert.EndsWith("die: BAD", player.Output[^2]);
         Assert.EndsWith("game over", player.Output[^1]);
+        // The scene left running after the loss spawns no more bees and reports no win.
+        Engine.Run(60);
+        Assert.Equal(2, player.Output.Count(l => l.Contains("bad hit!")));
+        Assert.False(player.Saw("End game good!"));
     }
 }

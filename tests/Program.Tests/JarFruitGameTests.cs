@@ -110,6 +110,38 @@ public class JarFruitGameTests
     }
 
     [Fact]
+    public void TheRightCardCountsOnAPaperThatJustTookAWrongOne()
+    {
+        Player player = new Player("JarFruitGame", 1);
+        player.Run("wait 1");
+        (Transform root, int[] jars, Dictionary<ObjectSequence, int> cards) = JarCount();
+        Vector3 paper = root.Find("Paper1").position;
+        player.Click(cards.First(c => c.Value != jars[0]).Key.transform.position);
+        player.Click(paper);
+        player.Click(cards.First(c => c.Value == jars[0]).Key.transform.position);
+        player.Click(paper);
+        Assert.True(player.Saw("Correct! Shelf 1"));
+    }
+
+    [Fact]
+    public void EveryFruitOfAMatchFillsItsJar()
+    {
+        Player player = new Player("JarFruitGame", 1);
+        player.Run("wait 1");
+        PutEveryCardOnItsShelf(player);
+        player.Run("wait 4");
+        FruitCrushLevel level = Player.Find("FruitCrush").GetComponent<FruitCrushLevel>();
+        var swap = FindSwap(Board(level.grid)).Value;
+        player.Click(level.grid[swap.Item1.Item1][swap.Item1.Item2].transform.position);
+        player.Click(level.grid[swap.Item2.Item1][swap.Item2.Item2].transform.position);
+        ScalingBar[] jams = level.bottleJams.Select(j => j.GetComponent<ScalingBar>()).ToArray();
+        while (jams.All(j => j.precentage == 0) && Time.time < 30) player.Run("wait 0.1");
+        player.Run("wait 0.3");
+        // The fruits of a line land together; each of the three or more adds its step.
+        Assert.True(jams.Max(j => j.precentage) >= 30);
+    }
+
+    [Fact]
     public void WrongCardsUntilNoLivesAreLeftLose()
     {
         Player player = new Player("JarFruitGame", 1);

@@ -1,4 +1,5 @@
 using Play;
+using UnityStandIn;
 using Xunit;
 
 public class PandaFoodGameTests
@@ -18,6 +19,20 @@ public class PandaFoodGameTests
         player.Run("wait 40");
         Assert.True(player.Saw("die: GOOD"));
         Assert.False(player.Saw("die: BAD"));
+        // A panda starving in the scene left running after the win costs no life.
+        Engine.Run(20);
+        Assert.False(player.Saw("sound bad"));
+    }
+
+    [Fact]
+    public void BambooCollectedInOneGameIsNotThereInTheNext()
+    {
+        Player first = new Player("PandaFoodGame", 1);
+        first.Run("wait 2.5");
+        first.Run("click Bamboo(Clone)");
+        Player next = new Player("PandaFoodGame", 1);
+        next.Run("click Panda1");
+        Assert.True(next.Saw("No bamboo collected!"));
     }
 
     [Fact]

@@ -47,5 +47,15 @@ public class PerfumeBottleGameTests
         player.Click(piece.transform.position); // select again
         player.Click(wrong[0].transform.position);
         Assert.True(player.Saw("die: BAD"));
+        // Clicks in the scene left running after the loss take nothing more.
+        foreach (GameObject target in new[] { piece, piece, wrong[1] })
+        {
+            Engine.SetMouseWorld(target.transform.position);
+            Engine.SetMouseButton(0, true);
+            Engine.Step();
+            Engine.SetMouseButton(0, false);
+            Engine.Step();
+        }
+        Assert.Single(player.Output, l => l.Contains("END GAME BAD!"));
     }
 }
