@@ -30,9 +30,9 @@ public abstract class AbstractJarFruitLevel : MonoBehaviour
         _root.SetActive(false);
     }
     
-    protected virtual void OnOnMatch(bool arg0, System.Type arg1)
+    protected virtual void OnOnMatch(bool matched, System.Type levelType)
     {
-        OnMatch?.Invoke(arg0, arg1);
+        OnMatch?.Invoke(matched, levelType);
     }
 
     protected virtual void OnOnLevelComplete()

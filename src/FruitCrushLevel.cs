@@ -112,7 +112,7 @@ public class FruitCrushLevel : AbstractJarFruitLevel
 		bool hasValidMove		= false;
 		bool hasFallingObjects 	= false;
 
-		List<CrushCandyElement> muchElements = null;
+		List<CrushCandyElement> matchElements = null;
 
 		foreach (var element in candyElements) {
 			// Candies spawned by FillEmptySpaces sit under a cell of invisibleGrid, three parent
@@ -126,12 +126,11 @@ public class FruitCrushLevel : AbstractJarFruitLevel
 				element.isFalling = true;
 				element.transform.parent = grid[element.target.x][element.target.y].transform;
 				element.position = element.target;
-				var temp = element;
 				element.transform
 					   .DOBlendableLocalMoveBy(Vector3.zero - element.transform.localPosition, 	// Destination 		
 											timeCalc.calcTime(element.transform.localPosition, Vector3.zero) * MOVE_EASE_TIME_SCALE)			// Time
 					   .SetEase(Ease.Linear)
-					   .OnComplete(() => { DoneFall(temp); });
+					   .OnComplete(() => { DoneFall(element); });
 			} else {
 				// Only non-null candies that are not entering from invisibleGrid are scanned, and
 				// the scan stops after the first hit. A candy entering from invisibleGrid also
@@ -143,16 +142,16 @@ public class FruitCrushLevel : AbstractJarFruitLevel
 			if(element){
 				// Only the last candy whose match reaches three or more is kept, so at most one
 				// match group explodes per frame. Any other group is found again on a later frame.
-				var mach = GetMach(element);
-				if (mach.Count >= 3) {
-					muchElements = mach;
+				var match = GetMatch(element);
+				if (match.Count >= 3) {
+					matchElements = match;
 					OnOnMatch(true, typeof(FruitCrushLevel));
 				}
 			}
 		}
 
-		if (muchElements!= null) {
-			foreach (var candy in muchElements) {
+		if (matchElements!= null) {
+			foreach (var candy in matchElements) {
 				if (candy) {
 					(candy as AiurelCrushElement)?.Explode();
 					// Removal waits EXPLODE_REMOVE_DELAY (0.8 s) so the explode effect can play
@@ -197,12 +196,11 @@ public class FruitCrushLevel : AbstractJarFruitLevel
 						element.position = element.target;
 						element.transform.parent = grid[element.position.x][element.position.y].transform;
 						element.isFalling = true;
-						var temp = element;
 						element.transform
 					   .DOBlendableLocalMoveBy(Vector3.zero - element.transform.localPosition, 	// Destination 		
 											timeCalc.calcTime(element.transform.localPosition, Vector3.zero) * MOVE_EASE_TIME_SCALE)			// Time
 					   .SetEase(Ease.Linear)
-					   .OnComplete(() => { DoneFall(temp); });
+					   .OnComplete(() => { DoneFall(element); });
 					}
 				}
 
@@ -251,8 +249,8 @@ public class FruitCrushLevel : AbstractJarFruitLevel
 				if (targetMatch || originMatch) {
 					selectedCandy.UnSelected();
 
-					var startParent = selectedCandy.transform;
-					var secondParent = element.transform;
+					var startTransform = selectedCandy.transform;
+					var secondTransform = element.transform;
 
 					Transform nextStartParent, nextSecondParent;
 					nextStartParent = element.transform.parent;
@@ -260,8 +258,8 @@ public class FruitCrushLevel : AbstractJarFruitLevel
 					// Swapping the parents makes each cell hold the other candy straight away.
 					// Update later sees position != target and animates both candies into their
 					// new cells.
-					startParent.parent = nextStartParent;
-					secondParent.parent = nextSecondParent;
+					startTransform.parent = nextStartParent;
+					secondTransform.parent = nextSecondParent;
 
 
 					var cachedPos = selectedCandy.position;
@@ -455,7 +453,7 @@ public class FruitCrushLevel : AbstractJarFruitLevel
 		return true;
 	}
 
-	private List<CrushCandyElement> GetMach(CrushCandyElement element, List<CrushCandyElement> elements = null)
+	private List<CrushCandyElement> GetMatch(CrushCandyElement element, List<CrushCandyElement> elements = null)
 	{
 		if (elements == null)
 			elements = new List<CrushCandyElement>();
@@ -478,7 +476,7 @@ public class FruitCrushLevel : AbstractJarFruitLevel
 			// group. The Contains check stops candies from being visited twice.
 			if (sub && !elements.Contains(sub) && !sub.isFalling) {
 				elements.Add(sub);
-				GetMach(sub, elements);
+				GetMatch(sub, elements);
 			}
 		}
 
@@ -532,14 +530,13 @@ public class FruitCrushLevel : AbstractJarFruitLevel
 			// The fruit is detached before the candy is destroyed, so it survives long enough to
 			// fly to the jar.
 			fruit.transform.parent = null;
-			var tmpSortingLayerName = "Foreground11";
 			var renderer = fruit.GetComponent<SpriteRenderer>();
-			if (renderer) renderer.sortingLayerName = tmpSortingLayerName;
+			if (renderer) renderer.sortingLayerName = "Foreground11";
 			fruit.transform.DOMove(bottleOkSigns[fruitIndex].transform.position, FRUIT_FLY_TIME)
 				.SetEase(Ease.Linear);
 			fruit.transform.DOScale(Vector3.zero, 0.2f).SetDelay(FRUIT_HIDE_DELAY).SetEase(Ease.Linear);
 			// The extra 0.01 s makes the jar fill start just after the 1 s flight ends.
-			StartCoroutine(FillTheJar(fruit, fruitIndex, (FRUIT_FLY_TIME + 0.01f)));
+			StartCoroutine(FillTheJar(fruit, fruitIndex, FRUIT_FLY_TIME + 0.01f));
 		}
 			
 		Destroy(target);

@@ -126,8 +126,8 @@ public class JarFruitGame : MainGameScript
 
     void OnLevelComplete()
     {
-        ParticleSystemCleaner _p = Instantiate(finishSFX, Vector3.zero, Quaternion.identity);
-        _p.ParticleSystemDone += new EduUtils.Events.ParticleSystemEvent.ParticlySystemDoneDelegate(EffectDone);
+        ParticleSystemCleaner effect = Instantiate(finishSFX, Vector3.zero, Quaternion.identity);
+        effect.ParticleSystemDone += EffectDone;
         
         finishFXClip.Play();
     }
