@@ -110,7 +110,7 @@ public class ButterflyGame: MainGameScript{
         StartCoroutine(LevelCompleteCoroutine());
     }
 
-    private System.Collections.IEnumerator LevelCompleteCoroutine() {
+    private IEnumerator LevelCompleteCoroutine() {
         yield return new WaitForSeconds(3.5f);
         
         currentLevel++;

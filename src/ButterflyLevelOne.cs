@@ -33,8 +33,7 @@ public class ButterflyLevelOne: ButterflyAbstractLevel {
 
     public override void Show() {
         base.Show();
-        foreach (ObjectSequence objectSequence in butterflyCircles) {
-            ObjectSequence sequence = objectSequence;
+        foreach (ObjectSequence sequence in butterflyCircles) {
             // Click handlers are added on every Show, so showing the level again would attach a
             // second handler.
             sequence.gameObject.AddComponent<SequenceMouseEvent>().MouseEvent += OnCircleClick;
@@ -87,14 +86,14 @@ public class ButterflyLevelOne: ButterflyAbstractLevel {
         // The short delay lets the second border be seen before the circles start moving.
         DOVirtual.DelayedCall(0.2f, () => {
             var firstSelectedCircleTransform = _firstSelectedCircle.transform;
-            var currentControllerTransform = target.transform;
+            var secondSelectedCircleTransform = target.transform;
 
             Vector3 firstPosition = firstSelectedCircleTransform.position;
-            Vector3 secondPosition = currentControllerTransform.position;
+            Vector3 secondPosition = secondSelectedCircleTransform.position;
 
             var sequence = DOTween.Sequence();
             sequence.Join(firstSelectedCircleTransform.DOMove(secondPosition, 0.4f).SetEase(Ease.InOutQuad));
-            sequence.Join(currentControllerTransform.DOMove(firstPosition, 0.4f).SetEase(Ease.InOutQuad));
+            sequence.Join(secondSelectedCircleTransform.DOMove(firstPosition, 0.4f).SetEase(Ease.InOutQuad));
             
             OnSwap?.Invoke();
 
@@ -166,7 +165,7 @@ public class ButterflyLevelOne: ButterflyAbstractLevel {
     private bool IsSortedByCurrentChildIndex() {
         var orderedByPosition = _circleOrder
             .OrderBy(c => c.transform.position.x)
-            .Select(c => (int)c.CurrentChildIndex)
+            .Select(c => c.CurrentChildIndex)
             .ToList();
 
         var expectedOrder = orderedByPosition.OrderBy(i => i).ToList();

@@ -70,16 +70,15 @@ public class ButterflyLevelTwo: ButterflyAbstractLevel {
         
         foreach (ColorPencilDefinition colorPencil in colorPencilDefinition) {
             
-            SpriteRenderer spriteRenderer = colorPencil.PencilRenderer;
-            spriteRenderer.gameObject.AddComponent<SpriteRendMouseEvent>().MouseEvent += OnPencilClick;
+            colorPencil.PencilRenderer.gameObject.AddComponent<SpriteRendMouseEvent>().MouseEvent += OnPencilClick;
             
         }
         
-        foreach (SpriteRenderer spriteSprite in butterflyRightSprites) {
-            spriteSprite.gameObject.AddComponent<SpriteRendMouseEvent>().MouseEvent += OnRightSpriteClick;
+        foreach (SpriteRenderer rightSprite in butterflyRightSprites) {
+            rightSprite.gameObject.AddComponent<SpriteRendMouseEvent>().MouseEvent += OnRightSpriteClick;
         }
         
-        ColorLeftsSide();
+        ColorLeftSide();
         
     }
 
@@ -111,8 +110,7 @@ public class ButterflyLevelTwo: ButterflyAbstractLevel {
             int index = Array.FindIndex(colorPencilDefinition, def => def.PencilRenderer == target);
 
             if (index != -1) {
-                ColorPencilDefinition def = colorPencilDefinition[index];
-                _selectedColorType = def.PencilType;
+                _selectedColorType = colorPencilDefinition[index].PencilType;
                 
             } else {
                 Debug.LogWarning("Clicked SpriteRenderer not found in colorPencilDefinition.");
@@ -132,24 +130,24 @@ public class ButterflyLevelTwo: ButterflyAbstractLevel {
             // Right and left arrays are paired by index, so both must have the same length and
             // order.
             int index = Array.IndexOf(butterflyRightSprites, target);
-            Debug.Log((butterflyLeftSprites[index].colorPencilType));
+            Debug.Log(butterflyLeftSprites[index].colorPencilType);
             ColorPencilType requiredColor = butterflyLeftSprites[index].colorPencilType;
             if (requiredColor == _selectedColorType) {
                 
                 OnClick?.Invoke(true, false);
                 
                 target.color = butterflyLeftSprites[index].GetComponent<SpriteRenderer>().color;
-                bool flag = true;
+                bool allPainted = true;
                 foreach (SpriteRenderer sr in butterflyRightSprites) {
                     // A right part counts as unpainted while it is still pure white, so no colour
                     // in butterflyColorDefinitions may be white or the level could finish early.
                     if (sr.color == Color.white) {
-                        flag = false;
+                        allPainted = false;
                         break;
                     }
                 }
 
-                if (flag) {
+                if (allPainted) {
                     Debug.Log("Level completed!");
                     LevelCompleted?.Invoke();
                 }
@@ -162,18 +160,18 @@ public class ButterflyLevelTwo: ButterflyAbstractLevel {
         }
     }
     
-    private void ColorLeftsSide() {
-        foreach (ButterflyLeftPart colorSprites in butterflyLeftSprites) {
+    private void ColorLeftSide() {
+        foreach (ButterflyLeftPart leftPart in butterflyLeftSprites) {
             // The randomizer is reset once its pool runs out, so colours repeat only when there
             // are more parts than colours.
             if (!_colorRandomizer.randomRule.hasNumbersLeft()) {
                 _colorRandomizer.randomRule.Reset();
             }
 
-            colorSprites.GetComponent<SpriteRenderer>().color = butterflyColorDefinitions[_colorRandomizer.getRandom(false)].Color;
+            leftPart.GetComponent<SpriteRenderer>().color = butterflyColorDefinitions[_colorRandomizer.getRandom(false)].Color;
             // getLastBlock returns the index just drawn, so the colour and the pencil type come
             // from the same definition.
-            colorSprites.colorPencilType = butterflyColorDefinitions[_colorRandomizer.randomRule.getLastBlock()].PencilType;
+            leftPart.colorPencilType = butterflyColorDefinitions[_colorRandomizer.randomRule.getLastBlock()].PencilType;
         }
     }
 }

@@ -33,7 +33,7 @@ public class CakeBuilderGame : MainGameScript
 
     [SerializeField] private GameObject relistenButton;
     [SerializeField] private int _currentLevelIndex;
-    private SoundClip tempSoundClip;
+    private SoundClip _askedSound;
 
     private void Start()
     {
@@ -42,7 +42,6 @@ public class CakeBuilderGame : MainGameScript
         _soundManager = SoundManager.getInstance();
         _goodClickSound = _soundManager.addSound(goodClickSound, "SFX");
         _badClickSound = _soundManager.addSound(badClickSound, "SFX");
-        _soundManager = SoundManager.getInstance();
         _cakeSounds = new SoundClip[cakeSounds.Length];
         relistenButton.AddComponent<MouseEventSystem>().MouseEvent += OnRelisten;
         
@@ -76,8 +75,8 @@ public class CakeBuilderGame : MainGameScript
         if (type == MouseEventType.DOWN)
         {
             _soundManager.StopAll();
-            // Replays the last request; tempSoundClip is only set after the first OnAsk.
-            tempSoundClip.Play();
+            // Replays the last request; _askedSound is only set after the first OnAsk.
+            _askedSound.Play();
         }
     }
 
@@ -93,13 +92,13 @@ public class CakeBuilderGame : MainGameScript
         }
     }
 
-    private void OnAsk(int tempSoundIndex, int tempSoundArray)
+    private void OnAsk(int soundIndex, int soundArray)
     {
         // Stops any earlier request so two requests never overlap.
         _soundManager.CleanUp();
         _soundManager.StopAll();
-        tempSoundClip = tempSoundArray == 0 ? _cakeSounds[tempSoundIndex] : _spreadSounds[tempSoundIndex];
-        tempSoundClip.Play().SoundComplete += SoundPlayCompleteHandler;
+        _askedSound = soundArray == 0 ? _cakeSounds[soundIndex] : _spreadSounds[soundIndex];
+        _askedSound.Play().SoundComplete += SoundPlayCompleteHandler;
     }
 
     private void SoundPlayCompleteHandler(AudibleSound sound)
@@ -117,18 +116,18 @@ public class CakeBuilderGame : MainGameScript
 
     private void OnClick(bool good)
     {
-        goods.Enqueue(good);
+        _clickResults.Enqueue(good);
         // The short delay lets the level's own reaction run before the sound and life loss; each
         // delayed call takes its own click's result, in order.
         Invoke(nameof(OnClickDelayed), .1f);
     }
 
-    private readonly Queue<bool> goods = new Queue<bool>();
+    private readonly Queue<bool> _clickResults = new Queue<bool>();
     
 
     private void OnClickDelayed()
     {
-        bool good = goods.Dequeue();
+        bool good = _clickResults.Dequeue();
         _soundManager.Play(good ? _goodClickSound : _badClickSound);
         if (!good)
             if (lifeHUD.decreaseLifes() <= 0)

@@ -55,8 +55,7 @@ public class CakeBuilderLevelOne : AbstractCakeLevel
         {
             // Bases are shown in random order but each keeps its own index, which is what is
             // compared on a click.
-            var random = _cakeLayerRandomizer.getRandom(false);
-            layer.setCurrentChildIndex(random);
+            layer.setCurrentChildIndex(_cakeLayerRandomizer.getRandom(false));
             layer.gameObject.AddComponent<SequenceMouseEvent>().MouseEvent += OnCakeBaseClick;
         }
 
@@ -71,8 +70,8 @@ public class CakeBuilderLevelOne : AbstractCakeLevel
         _askForLayer = true;
         _askForSpread = false;
         // Picks request 1 once any base has been used, otherwise request 0.
-        var tempBool = bottomCakeLayers.Any(e => !e.gameObject.activeSelf);
-        OnAsk?.Invoke(tempBool ? 1 : 0, 0);
+        var anyBaseUsed = bottomCakeLayers.Any(e => !e.gameObject.activeSelf);
+        OnAsk?.Invoke(anyBaseUsed ? 1 : 0, 0);
        
     }
 

@@ -24,7 +24,7 @@ public class CakeElement : MonoBehaviour
             if (_border)
                 Destroy(_border);
         }
-        else if (type == MouseEventType.OVER) // To handle multiple 
+        else if (type == MouseEventType.OVER)
         {
             if (!_border)
                 CreateBorder(target);
