@@ -112,20 +112,20 @@ public class FindFlags : MainGameScript
   IEnumerator GenerateFlags(int flagNumber)
   {
     yield return new WaitForSeconds(0.5f);
-    ParticleSystemCleaner startEffect = Instantiate(startEffectPrefab, Vector3.zero, Quaternion.identity);
+    Instantiate(startEffectPrefab, Vector3.zero, Quaternion.identity);
     // Flag sprites come from the range 1..29, shifted to child index 0..28. The same randomizer
     // supplies the new flag, and it is assumed to avoid repeats so the new flag differs from the
     // shown ones.
     rndFlag = new Randomizer(1, 29);
     currentFlagPositionsIndex++;
-    //frind a new arrangement of flags
+    //find a new arrangement of flags
 
     for (var i = 0; i < flagNumber; i++)
     {
       GameObject fl = Instantiate(flagPrefab, Vector3.zero, Quaternion.identity);
-      ObjectSequence flSequince = fl.GetComponent<ObjectSequence>();
+      ObjectSequence flagSequence = fl.GetComponent<ObjectSequence>();
       int flagSprite = rndFlag.getRandom() - 1;
-      flSequince.setCurrentChildIndex(flagSprite);
+      flagSequence.setCurrentChildIndex(flagSprite);
       fl.GetOrAddComponent<MouseEventSystem>().MouseEvent += BadFlagClicked;
       //flag positioning
       Vector3 flPos = flagPositions[currentFlagPositionsIndex].elements[i].transform.position;
@@ -153,7 +153,7 @@ public class FindFlags : MainGameScript
     curtains[1].transform.DOMoveX(curtain1OriginalXPos, 1f).SetEase(Ease.InCirc);
     yield return new WaitForSeconds(1f);
 
-    ParticleSystemCleaner shineEffect = Instantiate(startEffectPrefab, Vector3.zero, Quaternion.identity);
+    Instantiate(startEffectPrefab, Vector3.zero, Quaternion.identity);
     //we have to search
     int goodFlagIndex = flags.Count;
     int index = -1;
@@ -166,9 +166,9 @@ public class FindFlags : MainGameScript
       {
         //add the good flag
         goodFlag = Instantiate(flagPrefab, Vector3.zero, Quaternion.identity);
-        ObjectSequence goodFlSequince = goodFlag.GetComponent<ObjectSequence>();
+        ObjectSequence goodFlagSequence = goodFlag.GetComponent<ObjectSequence>();
         int goodFlagSprite = rndFlag.getRandom() - 1;
-        goodFlSequince.setCurrentChildIndex(goodFlagSprite);
+        goodFlagSequence.setCurrentChildIndex(goodFlagSprite);
         goodFlag.GetOrAddComponent<MouseEventSystem>().MouseEvent += GoodFlagClicked;
         //flag positioning
         Vector3 flPos = flagPositions[currentFlagPositionsIndex].elements[goodFlagIndex].transform.position;
@@ -205,7 +205,7 @@ public class FindFlags : MainGameScript
       // Clearing canClick blocks repeated good clicks and bad clicks during the transition to the
       // next question.
       canClick = false;
-      ParticleSystemCleaner winEff = Instantiate(goodEffectPrefab, target.transform.position, Quaternion.identity);
+      Instantiate(goodEffectPrefab, target.transform.position, Quaternion.identity);
       StartCoroutine(MoveCurtains(numberOfFlags));
     }
   }
@@ -237,7 +237,7 @@ public class FindFlags : MainGameScript
       }
       //clean up the scene
       Destroy(goodFlag);
-      //add a sec time to memorze
+      //add a sec time to memorize
       waitTimeToMemorize += 1;
       sManager.Play(curtainsOpeningFXClip);
       curtains[0].transform.DOMoveX(curtain0OriginalXPos, 1f).SetEase(Ease.
@@ -273,40 +273,39 @@ public class FindFlags : MainGameScript
 
   /// <summary>
   /// Retries random points until one is at least 2 units from every flag and from the new flag
-  /// (sqrMagnitude 4). It never returns if no such point exists. Despite its name, ok means "too
-  /// close, retry".
+  /// (sqrMagnitude 4). It never returns if no such point exists.
   /// </summary>
   private Vector3 GetFlagCoords()
   {
     Vector3 pos = Vector3.zero;
-    bool ok = false;
+    bool tooClose = false;
     do
     {
       pos = new Vector3(Random.Range(-2.6f, 3.14f), Random.Range(-3.84f, 3.27f), 0);
-      ok = false;
+      tooClose = false;
       //is this new position taken
       foreach (GameObject flag in flags)
       {
         Vector3 dist = flag.transform.position - pos;
         if (dist.sqrMagnitude < 4)
         {
-          ok = true;
+          tooClose = true;
           break;
         }
       }
-      if (!ok)
+      if (!tooClose)
       { //if it is ok against the flags check the Good Flag
         if (goodFlag != null)
         {
           Vector3 dist = goodFlag.transform.position - pos;
           if (dist.sqrMagnitude < 4)
           {
-            ok = true;
+            tooClose = true;
           }
         }
       }
     }
-    while (ok);
+    while (tooClose);
     return pos;
   }//end GetFlagCoords
 }

@@ -138,16 +138,16 @@ public class GatherBottles : MainGameScript
     private void GoRight()
     {
         // Column limit depends on the row: 11 on row 0, 9 below row 4, otherwise 12.
-        int MaxY = 12;
+        int maxY = 12;
         if (horikXCoord == 0)
         {
-            MaxY = 11;
+            maxY = 11;
         }
         else if (horikXCoord > 4)
         {
-            MaxY = 9;
+            maxY = 9;
         }
-        if (horikYCoord + 1 <= MaxY)
+        if (horikYCoord + 1 <= maxY)
         {
             canClick = false;
             horikYCoord++;
@@ -225,7 +225,7 @@ public class GatherBottles : MainGameScript
         }
         // Free cells left for hazards: all cells minus 6 and minus this level's bottles. A 7x13
         // grid with 5 bottles gives 91-6-5=80, so 16 hazards on level 0 (20%) and 40 later (50%).
-        int gridCapacity = (grid.rows * grid.cols) - (6) - levels[currentLevel].elements.Length;
+        int gridCapacity = (grid.rows * grid.cols) - 6 - levels[currentLevel].elements.Length;
         float percentOfBadObjects = 0.5f;
         if (currentLevel == 0)
         {
@@ -247,13 +247,13 @@ public class GatherBottles : MainGameScript
 
             // Only the first two hazard prefabs are ever used.
             int randomObjIndex = Random.Range(0, 2);
-            GameObject newGuy = Instantiate(randomObjectPrefabs[randomObjIndex], grid[randomX][randomY].transform.position, Quaternion.identity);
-            newGuy.transform.parent = grid[randomX][randomY].transform;
+            GameObject badObject = Instantiate(randomObjectPrefabs[randomObjIndex], grid[randomX][randomY].transform.position, Quaternion.identity);
+            badObject.transform.parent = grid[randomX][randomY].transform;
 
-            ColliderEventSystem ces = newGuy.GetOrAddComponent<ColliderEventSystem>();
+            ColliderEventSystem ces = badObject.GetOrAddComponent<ColliderEventSystem>();
             ces.TriggerEntered += BadObjectEntered;
 
-            badObjects.Add(newGuy);
+            badObjects.Add(badObject);
         }
         
         canClick = true;
@@ -342,9 +342,9 @@ public class GatherBottles : MainGameScript
 
     private void GoodEffectDone(ParticleSystemEvent target)
     {
-        foreach (GameObject ba in badObjects)
+        foreach (GameObject badObject in badObjects)
         {
-            Destroy(ba);
+            Destroy(badObject);
         }
         currentLevel++;
         // The next level's bottle container is hidden until here, so its bottles aren't seen or

@@ -63,7 +63,7 @@ public class MatchSymbols : MainGameScript
                 sets[i].elements[j].transform.GetChild(0).gameObject.GetOrAddComponent<MouseEventSystem>().MouseEvent += FormClicked;
             }
         }
-        // Forms are numbered 1 to 3 here and shifted to 0 to 2 in PutQ; each is drawn once per
+        // Forms are numbered 1 to 4 here and shifted to 0 to 3 in PutQ; each is drawn once per
         // run.
         rndForm = new Randomizer(1, 4);
         reListen.GetOrAddComponent<MouseEventSystem>().MouseEvent += ReListenSpeech;
@@ -150,7 +150,7 @@ public class MatchSymbols : MainGameScript
         currentFormIndex = rndForm.getRandom() - 1;
         // Elements are laid out four per form, so form k starts at k*4; the form name is the
         // element name before '_'. For form 2 that is element 8.
-        currentForm = sets[currentSet].elements[(currentFormIndex * 4)].name.Split('_')[0];
+        currentForm = sets[currentSet].elements[currentFormIndex * 4].name.Split('_')[0];
         Debug.Log("form to click: " + currentForm);
         sManager.Play(speechFXClip[currentFormIndex]);
         canClick = true;

@@ -46,7 +46,7 @@ public class ReduceCandies : MainGameScript {
 
 	void PutQ()
 	{
-		// Picks four values from 1 to 4 (hence the -1) to pick candy looks from.
+		// Picks four values from 1 to 5 (hence the -1) to pick candy looks from.
 		Randomizer candyRand = new Randomizer (1, 5, false);
 		for(int i = 0; i < candyIndexes.Length; i++)
 		{
@@ -54,16 +54,16 @@ public class ReduceCandies : MainGameScript {
 		}
 		// Later levels get slower spawning: columns every 5 s instead of 3 s, single drops every 7
 		// s instead of 5 s.
-		float time = 3f;
+		float columnInterval = 3f;
 		if (currentLevel > 0) {
-			time = 5f;
+			columnInterval = 5f;
 		}
-		float time2 = 5f;
+		float singleCandyInterval = 5f;
 		if (currentLevel > 0) {
-			time2 = 7f;
+			singleCandyInterval = 7f;
 		}
-		InvokeRepeating("GenerateCandies", 0f, time);
-		InvokeRepeating("GenerateSingleCandy", time2, time2);
+		InvokeRepeating("GenerateCandies", 0f, columnInterval);
+		InvokeRepeating("GenerateSingleCandy", singleCandyInterval, singleCandyInterval);
 		canClick = true;
 		levels[currentLevel].SetActive(true);
 	}
@@ -112,7 +112,7 @@ public class ReduceCandies : MainGameScript {
 			// New candies start 2 units left of column 0 and slide into place.
 			Vector3 instPosition = new Vector3 (grid [i] [0].transform.position.x - 2f, grid [i] [0].transform.position.y, grid [i] [0].transform.position.z);
             
-			GameObject newCandy = Instantiate (candyPrefabs[currentLevel], instPosition, Quaternion.identity) as GameObject;
+			GameObject newCandy = Instantiate (candyPrefabs[currentLevel], instPosition, Quaternion.identity);
 			CandyController newCandyController = newCandy.GetComponent<CandyController> ();
 			newCandyController.xCoord = i;
 			newCandyController.yCoord = 0;
@@ -127,16 +127,16 @@ public class ReduceCandies : MainGameScript {
 	{
 		// Column 0 is skipped; if the top row of every other column is full there is no room, so
 		// nothing drops.
-		bool checkGrid = true;
+		bool topRowFull = true;
 		for(int j = 1; j < grid.cols; j++)
 		{
 			if(grid[0][j].transform.childCount == 0)
 			{
-				checkGrid = false;
+				topRowFull = false;
 				break;
 			}
 		}
-		if(checkGrid)
+		if(topRowFull)
 		{
 			return;
 		}
@@ -154,7 +154,7 @@ public class ReduceCandies : MainGameScript {
 
 		// The candy starts 2 units above the top cell and falls to the lowest free row.
 		Vector3 instPosition = new Vector3 (grid [0] [col].transform.position.x, grid [0] [col].transform.position.y + 2f, grid [0] [col].transform.position.z);
-		GameObject newCandy = Instantiate (candyPrefabs[currentLevel], instPosition, Quaternion.identity) as GameObject;
+		GameObject newCandy = Instantiate (candyPrefabs[currentLevel], instPosition, Quaternion.identity);
 		CandyController newCandyController = newCandy.GetComponent<CandyController> ();
 		newCandyController.xCoord = row;
 		newCandyController.yCoord = col;
@@ -190,15 +190,15 @@ public class ReduceCandies : MainGameScript {
 
 	bool IsEmptyColumn(int j)
 	{
-		bool fnRes = false;
+		bool hasEmptyCell = false;
 		// True when any bottom-row cell left of column j is empty.
 		for (int i = j - 1; i >= 0; i--) {
 			if (grid [grid.rows - 1] [i].transform.childCount == 0) {
-				fnRes = true;
+				hasEmptyCell = true;
 				break;
 			}
 		}
-		return fnRes;
+		return hasEmptyCell;
 	}
 
 	void CandyClicked(GameObject target, MouseEventType type)
@@ -238,7 +238,7 @@ public class ReduceCandies : MainGameScript {
 						CancelInvoke();
 						UnityEngine.Debug.Log("LEVEL 1 COMPLETE");
 						canClick = false;
-						ParticleSystemCleaner effect = Instantiate(goodEffectPrefab, new Vector3(Level1BagTop.position.x, Level1BagTop.position.y - 5f, Level1BagTop.position.z), Quaternion.identity) as ParticleSystemCleaner;
+						ParticleSystemCleaner effect = Instantiate(goodEffectPrefab, new Vector3(Level1BagTop.position.x, Level1BagTop.position.y - 5f, Level1BagTop.position.z), Quaternion.identity);
 						effect.ParticleSystemDone += GoodEffectDone;
 					}
 					else
