@@ -55,28 +55,28 @@ public class ClickableTube : MonoBehaviour,IClickableTarget
             {
 
                 // A copy is animated, so the original can be hidden at once and keeps its state.
-                GameObject tempPrefab = Instantiate(_clickedTarget.gameObject, _clickedTarget.transform.position,
+                GameObject flyingCopy = Instantiate(_clickedTarget.gameObject, _clickedTarget.transform.position,
                     Quaternion.identity);
                 
                 _clickedTarget.gameObject.SetActive(false);
 
-                tempPrefab.transform.DOMoveX(-11.5f, 0.5f).SetEase(Ease.OutBack)
+                flyingCopy.transform.DOMoveX(-11.5f, 0.5f).SetEase(Ease.OutBack)
                     .OnComplete(() =>
                     {
                         // The copy snaps to topTarget and then moves into the tube, shrinking to
                         // 0.75 in parallel over the same 0.5 s.
-                        tempPrefab.transform.position = topTarget.position;
-                        tempPrefab.transform.DOMove(target.transform.position, 0.5f).SetEase(Ease.Linear).OnComplete(() =>
+                        flyingCopy.transform.position = topTarget.position;
+                        flyingCopy.transform.DOMove(target.transform.position, 0.5f).SetEase(Ease.Linear).OnComplete(() =>
                         {
                             // Listeners are told only once the piece arrives, and the selection is
                             // cleared last.
                             ProcessGlassJuice?.Invoke(_clickedTarget.targetColor);
                             
-                            tempPrefab.transform.DOKill();
-                            Destroy(tempPrefab);
+                            flyingCopy.transform.DOKill();
+                            Destroy(flyingCopy);
                             _clickedTarget = null;
                         });
-                        tempPrefab.transform.DOScale(0.75f,0.5f).SetEase(Ease.Linear);
+                        flyingCopy.transform.DOScale(0.75f,0.5f).SetEase(Ease.Linear);
                     });
             
             }

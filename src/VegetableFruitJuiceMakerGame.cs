@@ -92,11 +92,11 @@ public class VegetableFruitJuiceMakerGame : MainGameScript {
     private void DoSound() {
         //play the sound associated to the wanted veggie or fruit
         if (_clickedTarget) {
-            var tempType = _clickedTarget.fruitVegie.targetType;
+            var targetType = _clickedTarget.fruitVegie.targetType;
             // With no matching definition, clip is null and is still passed to addSound.
-            var tempVoiceData = Array.Find(voiceDataDefinitions, v => v.targetType == tempType);
+            var voiceData = Array.Find(voiceDataDefinitions, v => v.targetType == targetType);
 
-            AudioClip clip = tempVoiceData?.voiceClip;
+            AudioClip clip = voiceData?.voiceClip;
 
             SoundManager.getInstance().StopAll();
             // The manager is reset before the voice is added, so earlier clips do not pile up
@@ -194,11 +194,11 @@ public class VegetableFruitJuiceMakerGame : MainGameScript {
     }
 
 
-    private void HandleTargetClicked(ClickableJuiceTarget targetColor) {
+    private void HandleTargetClicked(ClickableJuiceTarget target) {
         if (!_canClick) return;
-        _clickedTarget = targetColor;
+        _clickedTarget = target;
         foreach (ClickableTube tube in juiceTubes) {
-            tube.UpdateClickedTarget(targetColor);
+            tube.UpdateClickedTarget(target);
         }
     }
 }

@@ -35,7 +35,7 @@ public class VeggieFruitGame : MainGameScript
     [SerializeField] private int toAsk;
     [SerializeField, ReadOnly] private int asked;
 
-    private bool canVeggieorFruitClick = false;
+    private bool canVeggieOrFruitClick = false;
     private bool canTubeClick = false;
     private Randomizer rndVeggieFruit;
     private Randomizer rndColor;
@@ -110,17 +110,17 @@ public class VeggieFruitGame : MainGameScript
         isVeggie = !isVeggie;
         goodIndex = rndVeggieFruit.getRandom();
         veggieFruits[goodIndex].setCurrentChildIndex(isVeggie ? 0 : 1);
-        ObjectSequence vO = veggieFruits[goodIndex].CurrentChild.GetComponent<ObjectSequence>();
+        ObjectSequence goodColorSequence = veggieFruits[goodIndex].CurrentChild.GetComponent<ObjectSequence>();
 
         colorIndex = rndColor.getRandom();
-        vO.setCurrentChildIndex(colorIndex);
-        ObjectSequence vOc = vO.CurrentChild.GetComponent<ObjectSequence>();
+        goodColorSequence.setCurrentChildIndex(colorIndex);
+        ObjectSequence goodVariantSequence = goodColorSequence.CurrentChild.GetComponent<ObjectSequence>();
 
         // veggieFruits hold a three-level tree: kind (0 or 1), then colour, then variant.
-        Randomizer rndVOC = new Randomizer(vOc.children);
-        vOc.setCurrentChildIndex(rndVOC.getRandom());
-        Debug.Log("Good veggie or fruit: " + vOc.CurrentChild.name);
-        usedNames.Add(vO.CurrentChild.name);
+        Randomizer rndGoodVariant = new Randomizer(goodVariantSequence.children);
+        goodVariantSequence.setCurrentChildIndex(rndGoodVariant.getRandom());
+        Debug.Log("Good veggie or fruit: " + goodVariantSequence.CurrentChild.name);
+        usedNames.Add(goodColorSequence.CurrentChild.name);
 
         // A second slot gets the other kind in the same colour, so colour alone does not give the
         // answer.
@@ -131,43 +131,43 @@ public class VeggieFruitGame : MainGameScript
 
 
 
-        ObjectSequence vO2 =veggieFruits[badIndex].CurrentChild.GetComponent<ObjectSequence>();
-        vO2.setCurrentChildIndex(colorIndex);
+        ObjectSequence badColorSequence =veggieFruits[badIndex].CurrentChild.GetComponent<ObjectSequence>();
+        badColorSequence.setCurrentChildIndex(colorIndex);
 
-        ObjectSequence vO2c = vO2.CurrentChild.GetComponent<ObjectSequence>();
+        ObjectSequence badVariantSequence = badColorSequence.CurrentChild.GetComponent<ObjectSequence>();
 
-        Randomizer rndVO2C = new Randomizer(vO2c.children);
-        vO2c.setCurrentChildIndex(rndVO2C.getRandom());
-        usedNames.Add(vO2.CurrentChild.name);
+        Randomizer rndBadVariant = new Randomizer(badVariantSequence.children);
+        badVariantSequence.setCurrentChildIndex(rndBadVariant.getRandom());
+        usedNames.Add(badColorSequence.CurrentChild.name);
 
         for (int i = 0; i < veggieFruits.Length; i++)
         {
             veggieFruits[i].transform.position = veggieFruitOriginalPositions[i];
             if (i != goodIndex && i != badIndex)
             {
-                ObjectSequence vON;
+                ObjectSequence fillerColorSequence;
                 // Filler items are redrawn until their name is not yet on screen; this loops
                 // forever if there are not enough distinct names to fill every slot.
                 do
                 {
                     veggieFruits[i].setCurrentChildIndex(UnityEngine.Random.Range(0,2));
-                    vON = veggieFruits[i].CurrentChild.GetComponent<ObjectSequence>();
-                    vON.setCurrentChildIndex(rndBadColor.getRandom());
-                    ObjectSequence vONC = vON.CurrentChild.GetComponent<ObjectSequence>();
+                    fillerColorSequence = veggieFruits[i].CurrentChild.GetComponent<ObjectSequence>();
+                    fillerColorSequence.setCurrentChildIndex(rndBadColor.getRandom());
+                    ObjectSequence fillerVariantSequence = fillerColorSequence.CurrentChild.GetComponent<ObjectSequence>();
 
-                    Randomizer rndVONC = new Randomizer(vONC.children);
-                    vONC.setCurrentChildIndex(rndVONC.getRandom());
+                    Randomizer rndFillerVariant = new Randomizer(fillerVariantSequence.children);
+                    fillerVariantSequence.setCurrentChildIndex(rndFillerVariant.getRandom());
 
-                } while (usedNames.Contains(vON.CurrentChild.name));
-                usedNames.Add(vON.CurrentChild.name);
+                } while (usedNames.Contains(fillerColorSequence.CurrentChild.name));
+                usedNames.Add(fillerColorSequence.CurrentChild.name);
             }
             veggieFruits[i].transform.DOScale(1, shrinkTime).SetEase(Ease.Linear);
         }
 
         // The voice clip is found by the variant name before the first '-', so clip names must
         // match that prefix.
-        string[] tmpNames = vOc.CurrentChild.name.Split(new char[] { '-' });
-        string clipName = tmpNames[0];
+        string[] nameParts = goodVariantSequence.CurrentChild.name.Split(new char[] { '-' });
+        string clipName = nameParts[0];
         clip = Array.Find(speechFX, v => v.name == clipName);
 
         SoundManager.getInstance().StopAll();
@@ -175,17 +175,17 @@ public class VeggieFruitGame : MainGameScript
 
         // Tubes stay locked until the right item is picked.
         canTubeClick = false;
-        canVeggieorFruitClick = true;
+        canVeggieOrFruitClick = true;
     }
 
     private void VeggieFruitClicked(ObjectSequence target, MouseEventType type)
     {
-        if (type == MouseEventType.DOWN && canVeggieorFruitClick)
+        if (type == MouseEventType.DOWN && canVeggieOrFruitClick)
         {
             int clickedIndex = Array.IndexOf(veggieFruits, target);
             if (clickedIndex == goodIndex)
             {
-                canVeggieorFruitClick = false;
+                canVeggieOrFruitClick = false;
                 canTubeClick = true;
                 Debug.Log("GOOD CLICK");
                 sManager.Play(goodFXClip);
@@ -205,7 +205,7 @@ public class VeggieFruitGame : MainGameScript
                 sManager.Play(badFXClip);
                 if (lifeHUD.decreaseLifes() <= 0)
                 {
-                    canVeggieorFruitClick = false;
+                    canVeggieOrFruitClick = false;
                     canTubeClick = false;
                     Debug.Log("END GAME BAD");
                     die(0);
@@ -246,7 +246,7 @@ public class VeggieFruitGame : MainGameScript
                 Debug.Log("BAD CLICK");
                 sManager.Play(badFXClip);
                 if (lifeHUD.decreaseLifes() <= 0) {
-                    canVeggieorFruitClick = false;
+                    canVeggieOrFruitClick = false;
                     canTubeClick = false;
                     Debug.Log("END GAME BAD");
                     die(0);
