@@ -71,7 +71,7 @@ public class AiurelCrushElement : CrushCandyElement {
             // Detaching from the parent makes the tweens below move in world space.
             transform.parent = null;
             // This move and the path tween run on the same transform at once.
-            transform.DOMove((new Vector3(0, -3.65f, 0f)), 0.7f);
+            transform.DOMove(new Vector3(0, -3.65f, 0f), 0.7f);
             transform.DOPath(paths[type-4], 2f, PathType.CatmullRom, PathMode.TopDown2D, 10, null);
             return true;
 

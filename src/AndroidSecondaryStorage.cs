@@ -74,7 +74,7 @@ public static class AndroidSecondaryStorage
             }
             catch (System.FormatException e)
             {
-                Debug.LogError(("Failed to decode Base64 content from " + path) + ": " + e.Message);
+                Debug.LogError("Failed to decode Base64 content from " + path + ": " + e.Message);
             }
         }
         //  Otherwise, return the default value

@@ -12,17 +12,17 @@ public class HorikJumpGame : MainGameScript
     [SerializeField] private AudioClip badSFX;
     [SerializeField] private Horik horik;
     
-    private SoundManager _sounManager;
+    private SoundManager _soundManager;
     private SoundClip _goodSFX;
     private SoundClip _badSFX;
     
     private void Start()
     {
         SoundManager.reset();
-        _sounManager = SoundManager.getInstance();
+        _soundManager = SoundManager.getInstance();
 
-        _goodSFX = _sounManager.addSound(goodSFX, "SFX");
-        _badSFX = _sounManager.addSound(badSFX, "SFX");
+        _goodSFX = _soundManager.addSound(goodSFX, "SFX");
+        _badSFX = _soundManager.addSound(badSFX, "SFX");
         
         horik.HandleHorikJump += OnHorikJump;
         

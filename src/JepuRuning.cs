@@ -126,8 +126,8 @@ public class JepuRuning: MainGameScript {
         if (currentCollectedFireBallIndex > -1) {
             
             if (horik.transform.position.y > -3.06) {
-                float i = timeCalc.calcTime(horik.transform.position, new Vector3(horik.transform.position.x, -3.06f, horik.transform.position.z));
-                horik.transform.DOMoveY(-3.06f, i).SetEase(Ease.Linear);
+                float time = timeCalc.calcTime(horik.transform.position, new Vector3(horik.transform.position.x, -3.06f, horik.transform.position.z));
+                horik.transform.DOMoveY(-3.06f, time).SetEase(Ease.Linear);
             }
             horik.Play("idle_horik");
             collectedFireBalls[currentCollectedFireBallIndex].SetActive(false);

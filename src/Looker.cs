@@ -19,7 +19,7 @@ public class Looker : MonoBehaviour
         eyes[1].eulerAngles = eyes[0].eulerAngles;
         // Child sprites are set back to zero world rotation, so only their offset moves and the
         // pupil art never spins.
-        eyes[0].GetChild(0).transform.eulerAngles = new Vector3(0, 0, 0);
-        eyes[1].GetChild(0).transform.eulerAngles = new Vector3(0, 0, 0);
+        eyes[0].GetChild(0).transform.eulerAngles = Vector3.zero;
+        eyes[1].GetChild(0).transform.eulerAngles = Vector3.zero;
     }
 }

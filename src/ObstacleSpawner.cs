@@ -33,7 +33,7 @@ public class ObstacleSpawner : AbstractSpawner
             {
                 // Rocks appear 1 unit above the top edge of the view. For a perspective camera the
                 // last value, or 6 at first, is used.
-                topY = cam.transform.position.y + (cam.orthographicSize) + 1f;
+                topY = cam.transform.position.y + cam.orthographicSize + 1f;
             }
 
             // The upper bound of the int Range is excluded, so 1 or 2 rocks spawn.

@@ -267,7 +267,7 @@ public class PerfumeBottleGame : MainGameScript
             parent.transform.Find("bottle").GetComponent<SpriteRenderer>().enabled = true;
             completedBottles++;
             sManager.Play(goodFXClip);
-            ParticleSystemCleaner part =
+            ParticleSystemCleaner goodEffect =
                 Instantiate(goodEffectPrefab, parent.transform.position, Quaternion.identity);
             //se ultima botelha entao ver se e ultima pergunta ou nao
             if (completedBottles == currentBottles.Length)
@@ -275,7 +275,7 @@ public class PerfumeBottleGame : MainGameScript
                 Debug.Log("All bottles complete!");
                 canClick = false;
                 // The next question waits until the success particles have finished.
-                part.ParticleSystemDone += questionComplete;
+                goodEffect.ParticleSystemDone += questionComplete;
             }
             else
             {

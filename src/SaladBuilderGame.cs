@@ -49,8 +49,8 @@ public class SaladBuilderGame : MainGameScript {
 	void Start()
 	{
 		// Each clickable table ingredient reports click, enter and exit through a single handler.
-		foreach (ObjectSequence interestingIngredient in saladSequences) {
-			interestingIngredient.gameObject.AddComponent<SequenceMouseEvent> ().MouseEvent += OnSaladSequenceClick;
+		foreach (ObjectSequence saladSequence in saladSequences) {
+			saladSequence.gameObject.AddComponent<SequenceMouseEvent> ().MouseEvent += OnSaladSequenceClick;
 		}
 		// The sound manager is reset before registering clips so sounds from an earlier scene are
 		// not kept.
@@ -102,8 +102,8 @@ public class SaladBuilderGame : MainGameScript {
 		// one.
 		alreadyClicked = new List<ObjectSequence> ();
 		_goodSound.Play();
-		ParticleSystemCleaner _psCleaner = Instantiate (starsFX, Vector3.zero, Quaternion.identity) as ParticleSystemCleaner;
-		_psCleaner.ParticleSystemDone += EffectDone;
+		ParticleSystemCleaner starsEffect = Instantiate (starsFX, Vector3.zero, Quaternion.identity);
+		starsEffect.ParticleSystemDone += EffectDone;
 	}
 	void EffectDone(ParticleSystemEvent target)
 	{

@@ -17,7 +17,7 @@ public class SelectableGameObject : MonoBehaviour {
 
 	private GameObject selectionGameObject;
 
-	[SerializeField][HideInInspector] void Awake()
+	void Awake()
 	{
 		ObjectSequence os = gameObject.GetComponent<ObjectSequence>();
 		if (os == null)
@@ -97,18 +97,18 @@ public class SelectableGameObject : MonoBehaviour {
 					doDestroy (selectionGameObject);
 				}
 			
-				selectionGameObject = Instantiate(target, target.transform.position, target.transform.rotation) as GameObject;
+				selectionGameObject = Instantiate(target, target.transform.position, target.transform.rotation);
 				selectionGameObject.name = "SelectionGameObject";
 				// The clone's own SelectableGameObject is removed, otherwise the copy would start
 				// making highlights of itself.
 				doDestroy (selectionGameObject.GetComponent<SelectableGameObject> ());
-				SpriteRenderer sr = selectionGameObject.GetComponent<SpriteRenderer>();
-				SpriteRenderer target_sr = target.GetComponent<SpriteRenderer>();
+				SpriteRenderer selectionRenderer = selectionGameObject.GetComponent<SpriteRenderer>();
+				SpriteRenderer targetRenderer = target.GetComponent<SpriteRenderer>();
 			
-				sr.sortingLayerID = target_sr.sortingLayerID;
+				selectionRenderer.sortingLayerID = targetRenderer.sortingLayerID;
 				// One sorting step below the target, so the outline sits behind it.
-				sr.sortingOrder = target_sr.sortingOrder - 1;
-				sr.color = selectionHighlightColor;
+				selectionRenderer.sortingOrder = targetRenderer.sortingOrder - 1;
+				selectionRenderer.color = selectionHighlightColor;
 			
 				selectionGameObject.transform.localScale = new Vector3(selectionScaleSize, selectionScaleSize, selectionScaleSize);
 				// Parented to the target so the highlight moves along with it.

@@ -223,17 +223,17 @@ public class TrainSylableCountGame : MainGameScript
         // Both this flag and the wagon lock block a second crystal until the landing tween
         // completes.
         _canClick = false;
-        ObjectSequence tempCrystal = Instantiate(crystalPrefab, crystalSpawnPoint.position, Quaternion.identity);
-        wagon.AddCrystal(tempCrystal.gameObject);
+        ObjectSequence crystal = Instantiate(crystalPrefab, crystalSpawnPoint.position, Quaternion.identity);
+        wagon.AddCrystal(crystal.gameObject);
         train.LockWagonsClick(true);
-        tempCrystal.setRandomCurrentChildIndex();
+        crystal.setRandomCurrentChildIndex();
         // The crystal jumps to 2 units above the wagon, then drops to 0.75 units above it, behind
         // the wagon sprite thanks to sortingOrder -1.
-        tempCrystal.transform.DOJump(new Vector3(wagon.transform.position.x, wagon.transform.position.y + 2,wagon.transform.position.z), 2.5f, 1, 0.5f)
+        crystal.transform.DOJump(new Vector3(wagon.transform.position.x, wagon.transform.position.y + 2,wagon.transform.position.z), 2.5f, 1, 0.5f)
             .SetEase(Ease.Linear).OnComplete(() =>
             {
-                tempCrystal.CurrentChild.GetComponent<SpriteRenderer>().sortingOrder = -1;
-                tempCrystal.transform.DOMove(new Vector3(wagon.transform.position.x, wagon.transform.position.y + .75f,0), 0.25f).SetEase(Ease.Linear).SetEase(Ease.Linear).OnComplete(() =>
+                crystal.CurrentChild.GetComponent<SpriteRenderer>().sortingOrder = -1;
+                crystal.transform.DOMove(new Vector3(wagon.transform.position.x, wagon.transform.position.y + .75f,0), 0.25f).SetEase(Ease.Linear).OnComplete(() =>
                 {
                     train.LockWagonsClick(false);
                     _canClick = true;

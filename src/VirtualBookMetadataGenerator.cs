@@ -9,7 +9,7 @@ public class VirtualBookMetadataGenerator : AbstractMetadataGenerator
         // A right-side area takes the facing page. With left page 4 and index 0, the result is
         // "5_1".
         int pageNumber = area.Side == PageSide.LEFT ? leftPageNumber : leftPageNumber + 1;
-        return $"{pageNumber}_{(indexOnPage + 1)}";
+        return $"{pageNumber}_{indexOnPage + 1}";
     }
 
     public override void Reset() { }

@@ -36,9 +36,9 @@ public class Wagon : MonoBehaviour
     /// <summary>
     /// Parenting the crystal to the wagon makes it move with the train.
     /// </summary>
-    public void AddCrystal(GameObject diamantPrefab)
+    public void AddCrystal(GameObject crystal)
     {
-        diamant = diamantPrefab;
+        diamant = crystal;
         diamant.transform.SetParent(transform);
     }
 

@@ -66,8 +66,6 @@ namespace UnityEngine
 
     public sealed class SerializeField : Attribute { }
 
-    public sealed class HideInInspector : Attribute { }
-
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
     public abstract class PropertyAttribute : Attribute { }
 
